@@ -1,0 +1,11 @@
+namespace EmbeddedSampleApplication.ViewModel.DesignModel
+{
+    public class HtmlBasedDesignModel : HtmlBasedViewModel
+    {
+        public HtmlBasedDesignModel()
+        {
+        }
+
+        public static HtmlBasedDesignModel Instance => new HtmlBasedDesignModel();
+    }
+}

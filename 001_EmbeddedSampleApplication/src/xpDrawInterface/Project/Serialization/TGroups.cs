@@ -1,0 +1,42 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System;
+using System.Xml.Schema;
+using System.ComponentModel;
+namespace xpDrawInterface.Project.Serialization
+{
+    
+    
+    [GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlTypeAttribute(Namespace="http://www.bralabex.com")]
+    public class TGroups {
+        
+        private TxpGroup[] groupField;
+        
+        private int countField;
+        
+        [XmlElementAttribute("Group", Form=XmlSchemaForm.Unqualified)]
+        public TxpGroup[] Group {
+            get {
+                return this.groupField;
+            }
+            set {
+                this.groupField = value;
+            }
+        }
+        
+        [XmlAttributeAttribute()]
+        public int Count {
+            get {
+                return this.countField;
+            }
+            set {
+                this.countField = value;
+            }
+        }
+    }
+}

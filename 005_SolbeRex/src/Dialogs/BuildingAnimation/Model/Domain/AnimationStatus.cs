@@ -1,0 +1,7 @@
+namespace SolbeRex.Dialogs.BuildingAnimation.Model.Domain
+{
+    public enum AnimationStatus
+    {
+        Stopped, Started, Paused
+    }
+}

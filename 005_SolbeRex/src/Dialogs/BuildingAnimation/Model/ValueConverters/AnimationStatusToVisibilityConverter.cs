@@ -1,0 +1,31 @@
+using SolbeRex.Dialogs.BuildingAnimation.Model.Domain;
+using System;
+using System.Globalization;
+using System.Windows;
+
+namespace SolbeRex.Dialogs.BuildingAnimation.Model.ValueConverters
+{
+    public class AnimationStatusToVisibilityConverter : BaseValueConverter<AnimationStatusToVisibilityConverter>
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            AnimationStatus animationStatus;
+            switch (value)
+            {
+                case AnimationStatus status:
+                    animationStatus = status;
+                    break;
+
+                default:
+                    throw new InvalidOperationException("The target must be an animation status");
+            }
+
+            return (animationStatus == AnimationStatus.Paused || animationStatus == AnimationStatus.Stopped) ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

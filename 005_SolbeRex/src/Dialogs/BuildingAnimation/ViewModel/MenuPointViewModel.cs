@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
+{
+    public class MenuPointViewModel : BaseViewModel
+    {
+        public string Name { get; set; }
+
+        public ObservableCollection<MenuItemViewModel> MenuItems { get; set; }
+    }
+}

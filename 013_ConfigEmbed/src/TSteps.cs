@@ -1,0 +1,37 @@
+using System;
+using System.Xml.Serialization;
+
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.bralabex.com")]
+public class TSteps {
+    
+    private TxpStep[] stepField;
+    
+    private int countField;
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("Step", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+    public TxpStep[] Step {
+        get {
+            return this.stepField;
+        }
+        set {
+            this.stepField = value;
+        }
+    }
+    
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public int Count {
+        get {
+            return this.countField;
+        }
+        set {
+            this.countField = value;
+        }
+    }
+}

@@ -1,0 +1,104 @@
+namespace ALIpcClient_2026
+{
+    internal class ServerCommandResult : IServerCommandResult
+    {
+        private string _commandID;
+        private string _statusMessage;
+        private bool _waitForFinish;
+        private volatile string _resultOfServer;
+
+        public ServerCommandResult(ALIpcClient client, string commandId, bool waitForFinish)
+        {
+            _commandID = commandId;
+            _waitForFinish = waitForFinish;
+            _statusMessage = "";
+        }
+
+        ~ServerCommandResult()
+        {
+            RemoveFromRetrieval();
+        }
+
+        public string GetCommandID()
+        {
+            return _commandID;
+        }
+
+        public bool GetResult(ref string result)
+        {
+            result = _resultOfServer;
+
+            return _waitForFinish && _resultOfServer != null;
+        }
+
+        internal void CopyFrom(ResultType result)
+        {
+            _resultOfServer = result._result;
+        }
+
+        private void RemoveFromRetrieval()
+        {
+            _resultOfServer = null;
+        }
+    }
+
+    internal class ClientCommandResult : IClientCommandResult
+    {
+        private ALIpcClient _client;
+        private bool _sendingAllowed;
+        private volatile string _result;
+        private volatile string _commandID;
+
+        public ClientCommandResult(ALIpcClient client, string commandId, bool sendingAllowed)
+        {
+            _commandID = commandId;
+            _client = client;
+            _sendingAllowed = sendingAllowed;
+            _result = ("");
+        }
+
+        ~ClientCommandResult()
+        {
+            PrepareToSend();
+        }
+
+        public string GetCommandID()
+        {
+            return _commandID;
+        }
+
+        public bool SetResult(string result)
+        {
+            if (!PrepareToSend())
+            {
+                return false;
+            }
+
+            _result = result;
+            Notify();
+
+            return true;
+        }
+
+        internal void CopyTo(ref ResultType result)
+        {
+            result._result = _result;
+        }
+
+        private bool PrepareToSend()
+        {
+            if (_sendingAllowed)
+            {
+                return false;
+            }
+
+            _sendingAllowed = false;
+            return true;
+        }
+
+        private void Notify()
+        {
+            _client.OnClientCommandFinished(this);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using ALIpcClient_2026.Attributes;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace ALIpcClient_2026.DB
+{
+    public interface IBuildings : IEnumerable<IBuilding>
+    {
+        int Count { get; }
+        [NullableResult]
+        IBuilding? GetAt(int index);
+    }
+}

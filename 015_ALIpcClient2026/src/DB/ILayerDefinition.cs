@@ -1,0 +1,7 @@
+namespace ALIpcClient_2026.DB
+{
+    public interface ILayerDefinition
+    {
+        bool UsesProjectDefinition { get; }
+    }
+}

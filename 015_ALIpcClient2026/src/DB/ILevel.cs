@@ -1,0 +1,9 @@
+namespace ALIpcClient_2026.DB
+{
+    public interface ILevel
+    {
+        int Id { get; }
+        string Name { get; }
+        double? Elevation { get; }
+    }
+}
