@@ -1,8 +1,6 @@
 using System.IO.Pipes;
 using System.Runtime.ConstrainedExecution;
 using System.Security.Principal;
-using IO.Interchang;
-using R = ALIpcClient_2026.JaldaRaXP.DB.RPC;
 using ALIpcClient_2026.JaldaRaXP.DB.Query;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using ALIpcClient_2026.Attributes;
 using System;
 
 namespace ALIpcClient_2026.DB

@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using ALIpcClient_2026.JaldaRaXP.DB.Query;
 using ALIpcClient_2026.DB;
 using ALIpcClient_2026.JaldaRaXP.DB;
-using ALIpcClient_2026.Exceptions;
 using static ALIpcClient_2026.CommandNames;
 
 namespace ALIpcClient_2026.DB
