@@ -72,9 +72,7 @@ namespace MSDriveDll
 
                 using (FileStream outputFileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                 {
-                    byte[] bytesInStream = new byte[fileContent.Length];
-                    fileContent.Read(bytesInStream, 0, (int)fileContent.Length);
-                    outputFileStream.Write(bytesInStream, 0, bytesInStream.Length);
+                    fileContent.CopyTo(outputFileStream);
                     fileContent.Close();
                 }
 

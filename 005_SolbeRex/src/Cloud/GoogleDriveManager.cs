@@ -79,12 +79,19 @@ namespace SolbeRex.Cloud
                     // The user key "user" names the token entry in the FileDataStore; passing true
                     // makes CloudSettingsPath be used as a full path. This may open a browser, and
                     // the await can be cancelled through the shared token.
-                    UserCredential credential = await GoogleWebAuthorizationBroker.AuthorizeAsync(secrets.Secrets, scopes, "user", Cancellation.Token, new FileDataStore(CloudSettingsPath, true), null).ConfigureAwait(false);
+                    // With the setting GOOGLE_DRIVE_BASEURI the service talks to that address (a stand-in server on
+                    // this machine), and a plain stand-in credential for the account GOOGLE_DRIVE_ACCOUNT takes the
+                    // place of the browser sign-in.
+                    string driveBaseUri = Environment.GetEnvironmentVariable("GOOGLE_DRIVE_BASEURI");
+                    IConfigurableHttpClientInitializer credential = driveBaseUri != null
+                        ? GoogleCredential.FromAccessToken(Environment.GetEnvironmentVariable("GOOGLE_DRIVE_ACCOUNT") ?? Environment.UserName)
+                        : await GoogleWebAuthorizationBroker.AuthorizeAsync(secrets.Secrets, scopes, "user", Cancellation.Token, new FileDataStore(CloudSettingsPath, true), null).ConfigureAwait(false);
 
                     Service = new DriveService(new BaseClientService.Initializer()
                     {
                         HttpClientInitializer = credential,
                         ApplicationName = "Galvarix Cloud",
+                        BaseUri = driveBaseUri,
                     });
 
                     // Asking only for the user field keeps the response small; the email it
@@ -129,7 +136,7 @@ namespace SolbeRex.Cloud
                 var fileList = fileListRequest.Execute();
                 // A match needs both the same name and the same ProjectID app property, so two
                 // projects that share a file name stay separate files.
-                var fileWithName = fileList.Files.FirstOrDefault(f => f.Name == projectToUpload && f.AppProperties["ProjectID"] == projectID);
+                var fileWithName = fileList.Files.FirstOrDefault(f => f.Name == projectToUpload && f.AppProperties != null && f.AppProperties.TryGetValue("ProjectID", out var id) && id == projectID);
                 FileInfo fileInfo = new FileInfo(fileToUpload);
                 // The size of the local file is the denominator of every upload percent below.
                 long sizeInBytes = fileInfo.Length;
