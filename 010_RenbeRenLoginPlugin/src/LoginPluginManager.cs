@@ -1433,7 +1433,7 @@ namespace RenbeRen.LoginPlugin
                 }
 
                 _loggingService.LogInfo($"[LoginPluginManager] Creating CustomizablePopupWindow with URL: {AuthConfig.FileListUrl}");
-                window = new CustomizablePopupWindow(config, null, _sessionManager);
+                window = new CustomizablePopupWindow(config, (WebLoginWindow?)null, _sessionManager);
                 window.MessageCenter = GlobalMessageCenter;
                 window.AutoCloseOnLogin = false;
                 _loggingService.LogInfo("[LoginPluginManager] CustomizablePopupWindow created successfully");
@@ -1527,7 +1527,7 @@ namespace RenbeRen.LoginPlugin
                 config.Title = "SolmeDex 365";
 
                 _loggingService.LogInfo($"[LoginPluginManager] Creating CustomizablePopupWindow with URL: {AuthConfig.ProjectListUrl}");
-                window = new CustomizablePopupWindow(config, null, _sessionManager);
+                window = new CustomizablePopupWindow(config, (WebLoginWindow?)null, _sessionManager);
                 window.MessageCenter = GlobalMessageCenter;
                 window.AutoCloseOnLogin = false;
                 _loggingService.LogInfo("[LoginPluginManager] CustomizablePopupWindow created successfully");
@@ -1613,7 +1613,7 @@ namespace RenbeRen.LoginPlugin
                 config.Title = "Cloud setting";
 
                 _loggingService.LogInfo($"[LoginPluginManager] Creating CustomizablePopupWindow with URL: {AuthConfig.SettingsPageUrl}");
-                window = new CustomizablePopupWindow(config, null, _sessionManager);
+                window = new CustomizablePopupWindow(config, (WebLoginWindow?)null, _sessionManager);
                 window.MessageCenter = GlobalMessageCenter;
                 window.AutoCloseOnLogin = false;
                 _loggingService.LogInfo("[LoginPluginManager] CustomizablePopupWindow created successfully");

@@ -38,6 +38,8 @@ namespace RenbeRen.LoginPlugin.Services
         public EmbedIoProxyService(int port = 5173, string wwwRoot = null)
         {
             _port = port;
+            foreach (var target in RenbeRen.LoginPlugin.Config.AuthConfig.ProxyTargets)
+                _proxyConfigs[target.Key] = target.Value;
 
             if (!string.IsNullOrEmpty(wwwRoot))
             {

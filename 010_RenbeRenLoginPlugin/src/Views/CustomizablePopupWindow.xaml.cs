@@ -165,7 +165,7 @@ namespace RenbeRen.LoginPlugin.Views
         private string _lastJaldaraState = "Unknown";
         private bool _hasActiveThirdPartyPopup = false; // 跟踪是否有第三方登录弹窗激活
         // 接收参数化的CEF弹窗窗口
-        public CustomizablePopupWindow(PopupConfiguration config) : this(config, null, LoginPluginManager.Instance?.SessionManager)
+        public CustomizablePopupWindow(PopupConfiguration config) : this(config, (WebLoginWindow?)null, LoginPluginManager.Instance?.SessionManager)
         {
         }
 

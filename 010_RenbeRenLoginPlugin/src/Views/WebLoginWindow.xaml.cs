@@ -518,7 +518,7 @@ namespace RenbeRen.LoginPlugin.Views
             {
                 var jsonData = data != null ? JsonSerializer.Serialize(data) : "null";
                 var script = $@"if(window.onNativeMessage) window.onNativeMessage('{type}', {jsonData});";
-                _ = WebBrowser.ExecuteScriptAsync(script);
+                WebBrowser.ExecuteScriptAsync(script);
             }
             catch (Exception ex)
             {
@@ -542,7 +542,7 @@ namespace RenbeRen.LoginPlugin.Views
             try
             {
                 var script = $@"if(window.onNativeMessage) window.onNativeMessage('{type}', {jsonData});";
-                _ = WebBrowser.ExecuteScriptAsync(script);
+                WebBrowser.ExecuteScriptAsync(script);
                 LoggingHelper.LogInfo($"[WebLoginWindow] SendJsonToWeb: type={type}");
             }
             catch (Exception ex)
@@ -565,7 +565,7 @@ namespace RenbeRen.LoginPlugin.Views
 
             try
             {
-                _ = WebBrowser.ExecuteScriptAsync(script);
+                WebBrowser.ExecuteScriptAsync(script);
             }
             catch (Exception ex)
             {
@@ -736,6 +736,7 @@ namespace RenbeRen.LoginPlugin.Views
             nameValueCollection["lang"] = this.Language;
             nameValueCollection["country"] = this.Country?.ToUpper() ?? LoginPluginManager.GetDefaultCountryCode();
             nameValueCollection["hideHeader"] = "true"; // 隐藏授权页面的标题栏
+            nameValueCollection["state"] = _state; // the page posts it back with the login message
 
             // 添加账户类型（如果指定）
             if (!string.IsNullOrEmpty(this.AccountType))
@@ -881,7 +882,7 @@ namespace RenbeRen.LoginPlugin.Views
                 })();
             ";
 
-                _ = WebBrowser.ExecuteScriptAsync(removeScrollbarsScript);
+                WebBrowser.ExecuteScriptAsync(removeScrollbarsScript);
 
                 #endregion
 
