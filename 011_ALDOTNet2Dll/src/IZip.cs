@@ -32,7 +32,7 @@ namespace ALDOTNet2Dll
                 // FileMode.Create replaces any file already at this path.
                 using (FileStream zipStream = new FileStream(zipFilePath, FileMode.Create))
                 {
-                    ZipArchive zipArchive = new ZipArchive(zipStream, ZipArchiveMode.Create);
+                    using (ZipArchive zipArchive = new ZipArchive(zipStream, ZipArchiveMode.Create))
                     return true;
                 }
             }
@@ -58,7 +58,8 @@ namespace ALDOTNet2Dll
                             // The whole source file is read into memory and copied into the entry
                             // only if Read returns its full length; a shorter read leaves the
                             // entry empty but still returns true.
-                            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite);
+                            using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                            {
                             long length = fs.Length;
                             byte[] bytes = new byte[length];
                             if (fs.Read(bytes, 0, (int)length) == length)
@@ -67,6 +68,7 @@ namespace ALDOTNet2Dll
                                 {
                                     ms.CopyTo(stream);
                                 } 
+                            }
                             }
                         }
                     }
@@ -85,12 +87,12 @@ namespace ALDOTNet2Dll
             {
                 if (Directory.Exists(folderPath))
                 {
-                    // Entry names are the enumerated paths as returned, including folderPath. The
+                    // Entry names are the paths relative to folderPath. The
                     // result of each AddFile is ignored, so true means only that both paths
                     // existed.
                     foreach (var fileName in Directory.EnumerateFiles(folderPath, "*.*", SearchOption.AllDirectories))
                     {
-                        this.AddFile(zipFilePath, fileName, fileName);
+                        this.AddFile(zipFilePath, fileName.Substring(folderPath.Length).TrimStart('\\', '/'), fileName);
                     }
                     return true;
                 }
