@@ -31,6 +31,9 @@ namespace ACCModule
 
         private const string Redirect_URI = "http://localhost:8080/";
 
+        // The service's address: the setting ACC_API_BASE (e.g. a stand-in on this machine), else the cloud's own.
+        private static string ApiBase => (Environment.GetEnvironmentVariable("ACC_API_BASE") ?? "https://developer.api.autodesk.com").TrimEnd('/');
+
         private static string Base64Url(byte[] input) =>
             Convert.ToBase64String(input).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 
@@ -100,7 +103,7 @@ namespace ACCModule
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-                HttpResponseMessage response = await client.GetAsync("https://developer.api.autodesk.com/userprofile/v1/users/@me");
+                HttpResponseMessage response = await client.GetAsync(ApiBase + "/userprofile/v1/users/@me");
                 response.EnsureSuccessStatusCode();
 
                 string json = await response.Content.ReadAsStringAsync();
@@ -639,7 +642,7 @@ namespace ACCModule
             if (projectID.StartsWith("b."))
                 projectID = projectID.Remove(0, 2);
 
-            string url =$"https://developer.api.autodesk.com/bim360/docs/v1/projects/{projectID}/folders/{folderID}/permissions:batch-{(bUpdateExisting ? "update" : "create")}";
+            string url =$"{ApiBase}/bim360/docs/v1/projects/{projectID}/folders/{folderID}/permissions:batch-{(bUpdateExisting ? "update" : "create")}";
 
             string payload = $@"[
                 {{
@@ -676,7 +679,7 @@ namespace ACCModule
             if (projectID.StartsWith("b."))
                 projectID = projectID.Remove(0, 2);
 
-            string url = $"https://developer.api.autodesk.com/bim360/docs/v1/projects/{projectID}/folders/{folderID}/permissions"; 
+            string url = $"{ApiBase}/bim360/docs/v1/projects/{projectID}/folders/{folderID}/permissions"; 
 
             using var http = new System.Net.Http.HttpClient();
             http.DefaultRequestHeaders.Authorization =
@@ -734,7 +737,7 @@ namespace ACCModule
         public static async Task<bool> IsUserProjectAdminByAccessLevel(string accessToken, string projectId)
         {
             string UserId = await GetUserId(accessToken);
-            var req = new HttpRequestMessage(HttpMethod.Get,$"https://developer.api.autodesk.com/construction/admin/v1/projects/{projectId}/users/{UserId}");
+            var req = new HttpRequestMessage(HttpMethod.Get,$"{ApiBase}/construction/admin/v1/projects/{projectId}/users/{UserId}");
             req.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
             var http = new HttpClient();
