@@ -8,6 +8,9 @@ using RenbeRen.LoginPlugin.Models;
 using RenbeRen.LoginPlugin.Services;
 using Xunit;
 
+// The services share the log file and the session file: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RenbeRenLoginPlugin.Tests
 {
     /// <summary>Per-user settings, the folder scan and the folder watcher, and the log file.</summary>

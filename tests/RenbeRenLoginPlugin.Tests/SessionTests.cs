@@ -13,7 +13,6 @@ using Xunit;
 namespace RenbeRenLoginPlugin.Tests
 {
     /// <summary>The session manager as LoginPluginManager builds it, with the sign-in stand-in as the sign-in server.</summary>
-    [Collection("session file")]
     public class SessionTests : IDisposable
     {
         private readonly WebStandIn.WebServer _signIn = WebStandIn.WebServer.StartOnFreePort();
