@@ -27,7 +27,7 @@ namespace RenbeRen.LoginPlugin.Views.Handlers
             _window.RaiseUrlParamsCaptured(parameters);
         }
 
-        /// <summary>The parameters of the query and of the fragment ("#a=1&amp;b=2"); the fragment's win.</summary>
+        /// <summary>The parameters of the query and of the fragment ("#a=1&amp;b=2"); for a name in both, the fragment's value.</summary>
         public Dictionary<string, string> ExtractUrlParams(string url)
         {
             var result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
