@@ -26,14 +26,23 @@ namespace EmbeddedSampleApplication.Model
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
         public event EventHandler<string> XmlParsingFailed;
 
-        private readonly ALIpcClient _client;
-        private readonly IndirectClientFunction _jaldaRaCommandHandler;
-        private readonly Process _jaldaraProcess;
+        private ALIpcClient _client;
+        private IndirectClientFunction _jaldaRaCommandHandler;
+        private Process _jaldaraProcess;
         private TJaldaRaXP _jaldaRaData;
-        private readonly string _xmlPath;
+        private string _xmlPath;
+        private readonly string _ipcChannelId;
+        private readonly IntPtr _mainWindowHandle;
 
         // Constructor
         public MainModel(string ipcChannelId, IntPtr mainWindowHandle)
+        {
+            _ipcChannelId = ipcChannelId;
+            _mainWindowHandle = mainWindowHandle;
+        }
+
+        // Connects to JaldaRa.XP once the failure events have their subscribers; false when it failed.
+        public bool Connect()
         {
             // JaldaRa.XP calls this function via the IPC to inform the provider about client events.
             _jaldaRaCommandHandler = CommandHandler;
@@ -43,25 +52,28 @@ namespace EmbeddedSampleApplication.Model
             {
                 // To be able to receive calls from JaldaRa.XP we have to register the pointer.
                 HandlerRegistrationFailed?.Invoke(this, EventArgs.Empty);
+                return false;
             }
 
-            // In constructor, we create an IPC client responsible for communication between the provider and JaldaRa.XP.
+            // Here we create an IPC client responsible for communication between the provider and JaldaRa.XP.
             // We register the indirect client function for handling commands from JaldaRa.XP.
             _client = new ALIpcClient();
             _client.RegisterIndirectCommandQueue(ptr);
 
             // Then we connect to JaldaRa.XP via IPC.
-            if (!_client.Connect(ipcChannelId))
+            if (!_client.Connect(_ipcChannelId))
             {
                 IpcConnectionFailed?.Invoke(this, EventArgs.Empty);
+                return false;
             }
 
             // At the end, we send the first command to get the connected JaldaRa.XP ready for work with provider.
             var indirectParam = "";
-            var success = _client.SendCommand(ALServerCommandType.START_JALDARA_XP_CLIENT, mainWindowHandle.ToString(), true, out var commandResult) && commandResult.GetResult(ref indirectParam) && !string.IsNullOrEmpty(indirectParam);
+            var success = _client.SendCommand(ALServerCommandType.START_JALDARA_XP_CLIENT, _mainWindowHandle.ToString(), true, out var commandResult) && commandResult.GetResult(ref indirectParam) && !string.IsNullOrEmpty(indirectParam);
             if (!success)
             {
                 IpcConnectionFailed?.Invoke(this, EventArgs.Empty);
+                return false;
             }
 
             _xmlPath = Path.Combine(Path.GetTempPath(), "JaldaRaXmlTranfer.xml");
@@ -71,6 +83,7 @@ namespace EmbeddedSampleApplication.Model
             _jaldaraProcess = Process.GetProcessById(jaldaraProcessId);
             _jaldaraProcess.EnableRaisingEvents = true;
             _jaldaraProcess.Exited += JaldaraProcess_Exited;
+            return true;
         }
 
         // We call this function indirectly from JaldaRa.XP, so we have command type as 'string' not as 'ALClientCommandType'.
