@@ -226,6 +226,7 @@ namespace EvmeRa.WPF.ViewModel
                     // For this type the input must be an alWarehouseBrowserData, as
                     // createInputDataObject produces; any other object makes this cast throw.
                     this.multipleDownloadString = ((alWarehouseBrowserData)data).multipleDownloadString;
+                    this.hasMultipleDownload = !string.IsNullOrEmpty(this.multipleDownloadString);
                     break;
                 case BrowserType.Webform:
                     this._browserService = (IBrowserService)new WebFormBrowserService(data, data.url);

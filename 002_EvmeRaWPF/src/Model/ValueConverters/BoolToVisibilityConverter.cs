@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
+using SolbeRex.Dialogs;
 
 namespace EvmeRa.WPF.Model.ValueConverters
 {
