@@ -5,12 +5,15 @@
  * connection and when JaldaRa.XP exits.
  */
 using System;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using EmbeddedSampleApplication.Model;
 using EmbeddedSampleApplication.Model.Domain;
 using EmbeddedSampleApplication.View;
 using EmbeddedSampleApplication.ViewModel;
+
+[assembly: InternalsVisibleTo("EmbeddedSampleApplication.Tests")]
 
 namespace EmbeddedSampleApplication
 {
