@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using ALIpcClient_2024;
 
 namespace ALIpcClient_2026
 {

@@ -6,6 +6,7 @@ namespace ALIpcClient_2026
         private string _statusMessage;
         private bool _waitForFinish;
         private volatile string _resultOfServer;
+        private volatile bool _finished;
 
         public ServerCommandResult(ALIpcClient client, string commandId, bool waitForFinish)
         {
@@ -24,6 +25,11 @@ namespace ALIpcClient_2026
             return _commandID;
         }
 
+        public bool IsFinished()
+        {
+            return _finished;
+        }
+
         public bool GetResult(ref string result)
         {
             result = _resultOfServer;
@@ -34,6 +40,7 @@ namespace ALIpcClient_2026
         internal void CopyFrom(ResultType result)
         {
             _resultOfServer = result._result;
+            _finished = true;
         }
 
         private void RemoveFromRetrieval()
@@ -80,6 +87,11 @@ namespace ALIpcClient_2026
             return true;
         }
 
+        public void SetFinished(bool bValue, string strValue)
+        {
+            SetResult(strValue);
+        }
+
         internal void CopyTo(ref ResultType result)
         {
             result._result = _result;
@@ -96,7 +108,7 @@ namespace ALIpcClient_2026
             return true;
         }
 
-        private void Notify()
+        private protected virtual void Notify()
         {
             _client.OnClientCommandFinished(this);
         }

@@ -7,6 +7,7 @@ using System.Threading;
 using System.IO;
 using System.Diagnostics;
 using System.Runtime.Remoting.Messaging;
+using ALIpcClient_2026;
 
 namespace ALIpcClient_2024
 {

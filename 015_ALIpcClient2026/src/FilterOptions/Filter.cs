@@ -80,7 +80,7 @@ namespace ALIpcClient_2026.FilterOptions
         // Create a XmlSerializer instance
         var serializer = new System.Xml.Serialization.XmlSerializer(
             typeof(TFilters), new System.Xml.Serialization.XmlRootAttribute()
-            { ElementName = "Filter", IsNullable = true });
+            { ElementName = "Filters", IsNullable = true });
 
         // Deserialize the XML back into the object
         var result = (TFilters)serializer.Deserialize(xReader);
