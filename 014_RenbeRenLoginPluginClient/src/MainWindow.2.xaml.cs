@@ -15,13 +15,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using CefSharp;
 using CefSharp.Wpf;
-using RenbeRen.LoginPlugin.Protocol;
-using RenbeRen.LoginPlugin.Communication;
 using RenbeRen.LoginPlugin.Services;
 using RenbeRen.LoginPlugin.Models;
 using RenbeRen.LoginPlugin.Utils;
 using RenbeRen.LoginPlugin.Views;
-using RenbeRen.LoginPlugin.Client.CEF;
 using RenbeRen.LoginPlugin.Resources;
 
 using MessageBox = System.Windows.MessageBox;

@@ -3,7 +3,6 @@ using RenbeRen.LoginPlugin.Utils;
 using RenbeRen.LoginPlugin.Models;
 using RenbeRen.LoginPlugin.Resources;
 using RenbeRen.LoginPlugin.Services;
-using RenbeRen.LoginPlugin.Services.JaldaraIpc;
 using Microsoft.Win32;
 using System;
 using System.Diagnostics;
@@ -20,7 +19,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using CefSharp.Handler;
-using CefSharp.DevTools.Network;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -694,10 +692,10 @@ namespace RenbeRen.LoginPlugin.Client
         {
             try
             {
-                //Use Data Storage path in AppData，default is C:\ProgramData\Norlafen\RenbeRen2027\DALVIVOCloudService
+                //Use Data Storage path in AppData，default is C:\ProgramData\Norlafen\RenbeRen2027\GCADCloudService
                 var settings = await _settingsStorageService.LoadSettingsAsync();
                 if (!string.IsNullOrWhiteSpace(settings.Location)
-                    && settings.Location != "C:\\ProgramData\\Norlafen\\RenbeRen2027\\DALVIVOCloudService")
+                    && settings.Location != "C:\\ProgramData\\Norlafen\\RenbeRen2027\\GCADCloudService")
                 {
                     if (Directory.Exists(settings.Location) || IsValidPath(settings.Location))
                     {
@@ -706,13 +704,13 @@ namespace RenbeRen.LoginPlugin.Client
                     }
                 }
 
-                _loggingService.LogInfo("[FileHandler] Using default path: C:\\ProgramData\\Norlafen\\RenbeRen2027\\DALVIVOCloudService");
-                return "C:\\ProgramData\\Norlafen\\RenbeRen2027\\DALVIVOCloudService";
+                _loggingService.LogInfo("[FileHandler] Using default path: C:\\ProgramData\\Norlafen\\RenbeRen2027\\GCADCloudService");
+                return "C:\\ProgramData\\Norlafen\\RenbeRen2027\\GCADCloudService";
             }
             catch (Exception ex)
             {
                 _loggingService.LogError($"[FileHandler] GetEffectiveSavePathAsync error: {ex.Message}", ex);
-                return "C:\\ProgramData\\Norlafen\\RenbeRen2027\\DALVIVOCloudService";
+                return "C:\\ProgramData\\Norlafen\\RenbeRen2027\\GCADCloudService";
             }
         }
 
@@ -780,7 +778,7 @@ namespace RenbeRen.LoginPlugin.Client
 
                 if (root.TryGetProperty("location", out var locationEl))
                 {
-                    settings.Location = locationEl.GetString() ?? "C:\\ProgramData\\Norlafen\\RenbeRen2027\\DALVIVOCloudService";
+                    settings.Location = locationEl.GetString() ?? "C:\\ProgramData\\Norlafen\\RenbeRen2027\\GCADCloudService";
                 }
 
                 if (root.TryGetProperty("clickfile", out var clickFileEl))

@@ -14,9 +14,7 @@ using System.Windows.Forms;
 using RenbeRen.LoginPlugin.Models;
 using RenbeRen.LoginPlugin.Services;
 using RenbeRen.LoginPlugin.Utils;
-using RenbeRen.LoginPlugin.ViewModels;
 using RenbeRen.LoginPlugin.Views;
-using JaldaraMessageData = RenbeRen.LoginPlugin.Utils.JaldaraMessageData;
 
 namespace RenbeRen.LoginPlugin.Client
 {

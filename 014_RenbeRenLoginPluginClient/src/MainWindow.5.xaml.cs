@@ -49,7 +49,7 @@ namespace RenbeRen.LoginPlugin.Client
                 country: _currentCountry,
                 clientType: null,
                 accountType: null,
-                useBackgroundCheckWindow: false);
+                isDirectMode: false);
             if (!success)
             {
                 StatusText.Text = "登录已取消";

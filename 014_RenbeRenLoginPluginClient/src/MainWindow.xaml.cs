@@ -387,11 +387,11 @@ namespace RenbeRen.LoginPlugin.Client
                                 case 2:
                                     if (!string.IsNullOrEmpty(_pluginManager.GetAccessToken()))
                                     {
-                                        Dispatcher.Invoke(() => ShowFileListClick(lang: lang, country: country));
+                                        Dispatcher.Invoke(() => ShowFileListDirectly(language: lang, country: country));
                                     }
                                     else
                                     {
-                                        Dispatcher.Invoke(async () => await ShowLoginPopupAsync());
+                                        Dispatcher.Invoke(async () => await ShowLoginDirectly());
                                     }
                                     break;
                                 case 3:
@@ -401,35 +401,35 @@ namespace RenbeRen.LoginPlugin.Client
                                     }
                                     else
                                     {
-                                        Dispatcher.Invoke(async () => await ShowLoginPopupAsync());
+                                        Dispatcher.Invoke(async () => await ShowLoginDirectly());
                                     }
                                     break;
                                 case 4:
                                     if (!string.IsNullOrEmpty(_pluginManager.GetAccessToken()))
                                     {
-                                        Dispatcher.Invoke(() => ShowSettingsWindow(lang: lang, country: country));
+                                        Dispatcher.Invoke(() => ShowSettingsDirectly(language: lang, country: country));
                                     }
                                     else
                                     {
-                                        Dispatcher.Invoke(async () => await ShowLoginPopupAsync());
+                                        Dispatcher.Invoke(async () => await ShowLoginDirectly());
                                     }
                                     break;
                                 case 20:
                                     // 显示进度提示弹窗(支持位置参数)
                                     {
                                         var location = ExtractProgressPopupPositionFromPayload(message.Payload);
-                                        Dispatcher.Invoke(() => ShowProgressPopup(location));
+                                        Dispatcher.Invoke(() => ShowProgressPopup(position: location));
                                     }
                                     break;
                                 case 21:
                                     // 隐藏进度提示弹窗
-                                    Dispatcher.Invoke(() => HideProgressPopup());
+                                    Dispatcher.Invoke(() => MiniProgressPopup());
                                     break;
                                 case 22:
                                     // 更新进度弹窗位置
                                     {
                                         var location = ExtractProgressPopupPositionFromPayload(message.Payload);
-                                        Dispatcher.Invoke(() => UpdateProgressPopupPosition(location));
+                                        Dispatcher.Invoke(() => MoveProgressPopup(position: location));
                                     }
                                     break;
                                 case 0:
@@ -457,7 +457,7 @@ namespace RenbeRen.LoginPlugin.Client
 
                     case "check-login":
                         // 本地JaldaRa前端proxy请求检查登录态
-                        _ = Dispatcher.InvokeAsync(async () => await HandleCheckLoginAsync());
+                        _ = Dispatcher.InvokeAsync(async () => await HandleCheckLoginRequestAsync(message.Payload));
                         break;
 
                     case "export_result":
@@ -535,7 +535,7 @@ namespace RenbeRen.LoginPlugin.Client
                 if (_projectListWindow != null && _projectListWindow.IsVisible)
                 {
                     _loggingService?.LogInfo($"[MainWindow] HandleSwitchCompany: refreshing project list window with new companyId={companyId}");
-                    Dispatcher.Invoke(() => ShowProjectListClick(_projectListLanguage ?? "zh-CN", _projectListCountry ?? "china"));
+                    Dispatcher.Invoke(() => ShowProjectListClick(_projectListLanguage ?? "zh-CN", _projectListCountry ?? _currentCountry));
                 }
             }
             catch (Exception ex)
