@@ -250,7 +250,7 @@ namespace JaldaRaHost
                     if ((string)o["op"] == "Delete")
                         Remove(id);
                     else
-                        foreach (var x in ((JObject)o["args"]["properties"]).Properties())
+                        foreach (var x in (o["args"]["properties"] as JObject ?? new JObject()).Properties())
                             foreach (var property in Properties(elements.First(e => e.Key == id).Value, x.Name))
                                 property.Value = (string)x.Value;
                 }
