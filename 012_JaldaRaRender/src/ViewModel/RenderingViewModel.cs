@@ -1423,7 +1423,7 @@ namespace JaldaRaRender.ViewModel
                 if (this.pathTextLength != value)
                 {
                     this.pathTextLength = value;
-                    this.OnPropertyChanged("PathText");
+                    this.OnPropertyChanged("PathTextLength");
                 }
             }
         }
@@ -2422,7 +2422,7 @@ namespace JaldaRaRender.ViewModel
                     this.IsEmptyBackgroung = false;
                     break;
                 case 4:     //empty background
-                    this.BackgroundTypeIndex = 5;
+                    this.BackgroundTypeIndex = 4;
 
                     this.IsUniform = false;
                     this.IsGradient = false;
