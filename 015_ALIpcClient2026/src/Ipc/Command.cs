@@ -42,7 +42,6 @@ namespace ALIpcClient_2026
         public bool isNoCommand { get { return kind == Kind.noCommand; } }
         public bool isNotClosedCommand { get { return kind == Kind.notClosedCommand; } }
         public bool isThereAnyCommand { get { return kind == Kind.isThereAnyCommand; } }
-        public bool isCloseClientCommand { get { return kind == Kind.closeClientCommand; } }
         public bool isToClient { get { return kind == Kind.command && direction == Direction.toClient; } }
         public bool isSynchron { get { return type == Type.synchron; } }
 
