@@ -27,19 +27,22 @@ namespace RenbeRen.LoginPlugin.Utils
         public object Payload { get; set; }
     }
 
-    /// <summary>Turns a structured message into the WM_COPYDATA form that JaldaRa reads: message type and JSON text.</summary>
+    /// <summary>
+    /// Turns a structured message into the WM_COPYDATA form that JaldaRa reads: message type and JSON text. The JSON is
+    /// the WindowMessage itself, as the windows send it to each other and as the client reads JaldaRa's messages.
+    /// </summary>
     public static class JaldaraMessageAdapter
     {
         public const int StructuredMessageType = 1001;
 
         public static (int messageType, string payload) FormatToJaldara(WindowMessage message, string from)
         {
-            string json = JsonSerializer.Serialize(new
+            string json = JsonSerializer.Serialize(new WindowMessage
             {
-                type = message.Type,
-                from = from ?? message.From,
-                timestamp = message.Timestamp.ToString("o"),
-                payload = message.Payload
+                Type = message.Type,
+                From = from ?? message.From,
+                Timestamp = message.Timestamp,
+                Payload = message.Payload
             });
             return (StructuredMessageType, json);
         }

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using RenbeRen.LoginPlugin.Services;
+using Xunit;
+
+namespace RenbeRenLoginPluginClient.Tests
+{
+    /// <summary>DownloadService as the client uses it for a cloud link: into a folder, with progress, throwing on failure.</summary>
+    public class DownloadTests : IDisposable
+    {
+        private static readonly byte[] Drawing = Encoding.UTF8.GetBytes(new string('x', 200000));
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly string _baseUrl;
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "fastview-download-" + Guid.NewGuid().ToString("N"));
+        private readonly DownloadService _service = new DownloadService(new LoggingService());
+
+        public DownloadTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _baseUrl = $"http://127.0.0.1:{port}/";
+            _listener.Prefixes.Add(_baseUrl);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Serves the drawing at /files/plan.dwg and 404 elsewhere.</summary>
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = _listener.GetContext(); }
+                catch (Exception) { return; }
+                if (context.Request.Url.AbsolutePath == "/files/plan.dwg")
+                {
+                    context.Response.ContentLength64 = Drawing.Length;
+                    context.Response.OutputStream.Write(Drawing, 0, Drawing.Length);
+                }
+                else
+                {
+                    context.Response.StatusCode = 404;
+                }
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+            if (Directory.Exists(_folder))
+                Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public async Task Link_IsDownloadedIntoItsFolderWithProgress()
+        {
+            string target = Path.Combine(_folder, "7", "dwg_fast_view", "plan.dwg");
+            var reports = new List<(string Status, int Progress, long Bytes, long? Total)>();
+
+            await _service.DownloadFileAsync(_baseUrl + "files/plan.dwg", target, p => reports.Add((p.Status, p.Progress, p.DownloadedBytes, p.TotalBytes)));
+
+            Assert.Equal(Drawing, File.ReadAllBytes(target));
+            Assert.Equal(("success", 100, (long)Drawing.Length, (long?)Drawing.Length), reports[reports.Count - 1]);
+            Assert.All(reports.GetRange(0, reports.Count - 1), r => Assert.Equal("downloading", r.Status));
+        }
+
+        [Fact]
+        public async Task MissingLink_ThrowsAndReportsTheError()
+        {
+            string target = Path.Combine(_folder, "missing.dwg");
+            DownloadProgressInfo last = null;
+
+            await Assert.ThrowsAsync<HttpRequestException>(() => _service.DownloadFileAsync(_baseUrl + "files/missing.dwg", target, p => last = p));
+
+            Assert.Equal("error", last.Status);
+            Assert.False(string.IsNullOrEmpty(last.Error));
+            Assert.False(File.Exists(target));
+        }
+    }
+}
