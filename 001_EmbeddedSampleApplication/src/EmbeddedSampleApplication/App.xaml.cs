@@ -22,7 +22,7 @@ namespace EmbeddedSampleApplication
         private void OnStartup(object sender, StartupEventArgs e)
         {
             var index = Array.IndexOf(e.Args, "-ipc");
-            var channelId = index >= 0 && index + 1 < e.Args.Length ? e.Args[index + 1] : e.Args.Length > 0 ? e.Args[0] : "";
+            var channelId = index >= 0 && index + 1 < e.Args.Length ? e.Args[index + 1] : "";
 
             var window = new MainWindow();
             MainWindow = window;
