@@ -2,7 +2,9 @@
  * Code-behind for the colour-picker window: it swaps the page shown in its frame when told to,
  * warns when an RGB spinner rejects input, and closes with a true result on OK.
  */
+using SolbeRex.Dialogs.Common.View;
 using SolbeRex.EventArguments;
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -11,9 +13,16 @@ namespace SolbeRex
     /// <summary>
     /// Interaction logic for ColorDialog.xaml
     /// </summary>
-    public partial class ColorDialog : Window
+    public partial class ColorDialog : RestorableChromelessWindow
     {
-        public ColorDialog()
+        public ColorDialog() : this(null, IntPtr.Zero)
+        {
+        }
+
+        /// <summary>
+        /// Keeps its bounds under HKCU\&lt;registryKeyPrefix&gt;\Dialogs and opens on the caller's screen.
+        /// </summary>
+        public ColorDialog(string registryKeyPrefix, IntPtr callerHwnd) : base(registryKeyPrefix, "ColorDialog", callerHwnd)
         {
             InitializeComponent();
         }

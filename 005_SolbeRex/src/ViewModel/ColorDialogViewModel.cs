@@ -3,7 +3,7 @@ using SolbeRex.EventArguments;
 using SolbeRex.Model;
 using SolbeRex.View;
 using SolbeRex.Dialogs.ColorDialog.View;
-using DalneVio;
+using DialogResources = DalneVio.DialogResources;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -554,11 +554,11 @@ namespace SolbeRex.ViewModel
                 result.ResultOK = true;
                 if(IsColorByLayer)
                 {
-                    result.IsNoColor = true;
+                    result.IsLayerColor = true;
                 }
                 else if(IsColorTheNoColor)
                 {
-                    result.IsLayerColor = true;
+                    result.IsNoColor = true;
                 }
                 else
                 {

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using SolbeRex.Dialogs.BuildingAnimation.Model;
 using SolbeRex.Dialogs.BuildingAnimation.Model.Domain;
-using SolbeRex.Dialogs.BuildingAnimation.Model.Messaging;
 using SolbeRex.Dialogs.BuildingAnimation.View;
 using SolbeRex.Dialogs.BuildingAnimation.ViewModel.EventArguments;
 using DalneVio;

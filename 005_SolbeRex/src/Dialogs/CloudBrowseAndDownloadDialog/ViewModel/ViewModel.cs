@@ -163,7 +163,7 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
                             // The row passes itself as the command parameter, and its Name is used
                             // unchanged as the download file name.
                             CloudFileItem item = param as CloudFileItem;
-                            string path = await _model.DownloadFile(item.Name, item.FileId, item.Size, item.RevisionId);
+                            string path = await _model.DownloadFile(item.Name, item.FileId, file.SizeInBytes, item.RevisionId);
                             IsBusyDownload = false;
                             // The model returns an empty string when no file was produced, and
                             // that case shows the error box.
@@ -263,7 +263,7 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
                                     // "plan.x"; a real file name that begins with spaces or dashes
                                     // loses those characters too.
                                     string orgName = item.Name.TrimStart(new char[] { ' ', '-' });
-                                    string path = await _model.DownloadFile(orgName, item.FileId, item.Size, item.RevisionId);
+                                    string path = await _model.DownloadFile(orgName, item.FileId, revision.SizeInBytes, item.RevisionId);
                                     IsBusyDownload = false;
                                     if (!String.IsNullOrEmpty(path))
                                     {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using ALD_DDE;
 using SolbeRex.Dialogs.CollisionPanel.Model;
 using SolbeRex.Dialogs.CollisionPanel.Model.Domain;
 

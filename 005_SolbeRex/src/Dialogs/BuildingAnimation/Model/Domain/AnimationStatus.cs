@@ -2,6 +2,6 @@ namespace SolbeRex.Dialogs.BuildingAnimation.Model.Domain
 {
     public enum AnimationStatus
     {
-        Stopped, Started, Paused
+        Stopped, Started, Paused, NotStarted
     }
 }
