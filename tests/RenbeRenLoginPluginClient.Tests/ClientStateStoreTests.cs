@@ -4,12 +4,17 @@ using RenbeRen.LoginPlugin.Client;
 using RenbeRen.LoginPlugin.Config;
 using Xunit;
 
+// The data folder is set for the whole process while a state test runs: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RenbeRenLoginPluginClient.Tests
 {
     /// <summary>The remembered country, in a private data folder (XDG_DATA_HOME and XDG_CONFIG_HOME point there).</summary>
     public class ClientStateStoreTests : IDisposable
     {
         private readonly string _home = Path.Combine(Path.GetTempPath(), "fastview-state-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly string _configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public ClientStateStoreTests()
         {
@@ -20,6 +25,8 @@ namespace RenbeRenLoginPluginClient.Tests
 
         public void Dispose()
         {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataHome);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _configHome);
             Directory.Delete(_home, true);
         }
 
