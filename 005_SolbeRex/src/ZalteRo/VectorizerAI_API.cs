@@ -119,6 +119,12 @@ namespace ZalteRo
         }
 
         /// <summary>
+        /// The setting (environment variable) VECTORIZER_API_BASE replaces the service's address,
+        /// e.g. with a stand-in on this machine.
+        /// </summary>
+        static string ApiBaseUrl => (Environment.GetEnvironmentVariable("VECTORIZER_API_BASE") ?? "https://vectorizer.ai").TrimEnd('/');
+
+        /// <summary>
         /// Deriving from JobResult lets the worker store the finished Job object itself while
         /// callers see only Error and Success.
         /// </summary>
@@ -144,25 +150,26 @@ namespace ZalteRo
             /// </summary>
             public void Execute()
             {
-                // Build request
-                HttpClient client = new HttpClient();
-                MultipartFormDataContent request = new MultipartFormDataContent();
-
-                // The stored key is sent as-is as the Basic credential value.
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", _apiKey);
-                request.Add(new ByteArrayContent(File.ReadAllBytes(_imagePath)), "image", _imagePath);
-                request.Add(new StringContent("2"), "processing.max_colors");
-                request.Add(new StringContent("dxf"), "output.file_format");
-                request.Add(new StringContent("lines_only"), "output.dxf.compatibility_level");
-                request.Add(new StringContent("stroke_edges"), "output.draw_style");
-
                 try
                 {
+                    // Build request
+                    HttpClient client = new HttpClient();
+                    MultipartFormDataContent request = new MultipartFormDataContent();
+
+                    // The stored key is sent as-is as the Basic credential value.
+                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", _apiKey);
+                    // Read inside the try: a missing image ends this job with its error, not the worker.
+                    request.Add(new ByteArrayContent(File.ReadAllBytes(_imagePath)), "image", _imagePath);
+                    request.Add(new StringContent("2"), "processing.max_colors");
+                    request.Add(new StringContent("dxf"), "output.file_format");
+                    request.Add(new StringContent("lines_only"), "output.dxf.compatibility_level");
+                    request.Add(new StringContent("stroke_edges"), "output.draw_style");
+
                     // TLS 1.2
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
                     // Make request, write response to file
-                    HttpResponseMessage response = client.PostAsync("https://vectorizer.ai/api/v1/vectorize", request, _tokenSource.Token).Result;
+                    HttpResponseMessage response = client.PostAsync(ApiBaseUrl + "/api/v1/vectorize", request, _tokenSource.Token).Result;
                     // On success the response body is streamed into the result path, replacing any
                     // existing file; Wait ensures the stream is closed before Success is set.
                     if (response.IsSuccessStatusCode)

@@ -21,9 +21,11 @@ namespace ZalteRo
     public static class bSDD_API
     {
         /// <summary>
-        /// Relative paths all begin with "/", so plain concatenation forms the full URI.
+        /// Relative paths all begin with "/", so plain concatenation forms the full URI. The
+        /// setting (environment variable) BSDD_API_BASE replaces the address, e.g. with a stand-in
+        /// on this machine.
         /// </summary>
-        const string apiBaseUrl = "https://api.bsdd.buildingsmart.org";
+        static string apiBaseUrl => (Environment.GetEnvironmentVariable("BSDD_API_BASE") ?? "https://api.bsdd.buildingsmart.org").TrimEnd('/');
 
         /// <summary>
         /// One client instance is reused for every request from this class.
