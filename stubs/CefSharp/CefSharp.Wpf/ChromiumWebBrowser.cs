@@ -109,6 +109,10 @@ namespace CefSharp.Wpf
         private async void Navigate(string url, string html)
         {
             int navigation = ++_navigation;
+            // Loads start after the caller's code has run, as CEF's do (a window may subscribe after loading).
+            await Task.Yield();
+            if (navigation != _navigation)
+                return;
             var request = new Request { Url = url, TransitionType = TransitionType.Explicit };
             if (RequestHandler != null && RequestHandler.OnBeforeBrowse(this, this, this, request, false, false))
             {
@@ -129,9 +133,9 @@ namespace CefSharp.Wpf
                     return;
                 _source = "";
                 SetAddress(url, true);
+                // The failed load ends even if a handler has started another one (an error page).
                 LoadError?.Invoke(this, new LoadErrorEventArgs(this, this, CefErrorCode.Failed, ex.Message, url));
-                if (navigation == _navigation)
-                    RaiseLoadingState(false);
+                RaiseLoadingState(false);
                 return;
             }
             if (navigation != _navigation)
