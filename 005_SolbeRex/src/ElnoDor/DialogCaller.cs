@@ -38,11 +38,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Interop;
 using System.Xml.Serialization;
+
+[assembly: InternalsVisibleTo("SolbeRex.Tests")]
 
 namespace ElnoDor
 {

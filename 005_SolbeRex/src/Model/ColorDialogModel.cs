@@ -194,7 +194,7 @@ namespace SolbeRex.Model
 				s = Convert.ToDouble(new string(v)) / 100.0;
 			}
 
-			return HsbToRgb(h, s, b);
+			return HsbToRgb(h, b, s);
 		}
 
 		public static uint RGBToUint(byte red, byte green, byte blue)
