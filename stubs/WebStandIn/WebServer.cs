@@ -1,6 +1,6 @@
 // Stand-in for the web servers that the parts call and that are not here (crash reports, cloud jobs, sign-in,
 // the web services of 005, cloud drives and the construction cloud). One program on HttpListener: each service
-// is a class of this folder implementing IWebService, which maps its own routes; it keeps its data in memory.
+// is a class of this folder implementing IWebService, which maps its own routes and keeps its own data.
 using System;
 using System.Collections.Generic;
 using System.IO;
