@@ -55,12 +55,18 @@ namespace ElnoDor
     {
         private static readonly CultureInfo NumberCulture = CultureInfo.GetCultureInfo("en-US");
 
-        private BuildingAnimationWindow _ganttWindow;
-        private BuildingAnimationViewModel _ganttViewModel;
-        private CollisionPanelWindow _collisionWindow;
-        private CollisionPanelViewModel _collisionViewModel;
-        private GeneralWaitDialogWindow _waitWindow;
-        private GeneralWaitDialogViewModel _waitViewModel;
+        /// <summary>
+        /// The modeless windows, shared by every DialogCaller object the host creates.
+        /// </summary>
+        private static class Open
+        {
+            internal static BuildingAnimationWindow GanttWindow;
+            internal static BuildingAnimationViewModel GanttViewModel;
+            internal static CollisionPanelWindow CollisionWindow;
+            internal static CollisionPanelViewModel CollisionViewModel;
+            internal static GeneralWaitDialogWindow WaitWindow;
+            internal static GeneralWaitDialogViewModel WaitViewModel;
+        }
 
         public string CallCalculatorDialog(string title, double initialData, int screenPositionX, int screenPositionY, double width, double height, long jaldaraHwnd)
         {
@@ -91,12 +97,12 @@ namespace ElnoDor
         public string CallGanttDialog(string jaldaraProcessId, long jaldaraHwnd, string animationData, string colorTablesXmlLocation)
         {
             ConstructionAnimation data = FromXml<ConstructionAnimation>(animationData);
-            if (_ganttWindow != null)
+            if (Open.GanttWindow != null)
             {
-                _ganttViewModel.FillActivities(data, false);
-                _ganttViewModel.RefreshBarSizesAndPositions();
-                _ganttWindow.Activate();
-                return _ganttWindow.GetWindowHwnd().ToInt64().ToString(CultureInfo.InvariantCulture);
+                Open.GanttViewModel.FillActivities(data, false);
+                Open.GanttViewModel.RefreshBarSizesAndPositions();
+                Open.GanttWindow.Activate();
+                return Open.GanttWindow.GetWindowHwnd().ToInt64().ToString(CultureInfo.InvariantCulture);
             }
             BuildingAnimationWindow window = new BuildingAnimationWindow();
             SetOwner(window, jaldaraHwnd);
@@ -111,19 +117,19 @@ namespace ElnoDor
             window.Closed += (sender, e) =>
             {
                 notifyClosure.Execute(null);
-                _ganttWindow = null;
-                _ganttViewModel = null;
+                Open.GanttWindow = null;
+                Open.GanttViewModel = null;
             };
             window.DataContext = viewModel;
-            _ganttWindow = window;
-            _ganttViewModel = viewModel;
+            Open.GanttWindow = window;
+            Open.GanttViewModel = viewModel;
             window.Show();
             return windowHwnd.ToInt64().ToString(CultureInfo.InvariantCulture);
         }
 
         public string GetGanttDialogData(bool templateSave)
         {
-            return _ganttViewModel?.ConvertActivitiesToAnimationData(templateSave) ?? "";
+            return Open.GanttViewModel?.ConvertActivitiesToAnimationData(templateSave) ?? "";
         }
 
         /// <summary>
@@ -131,15 +137,15 @@ namespace ElnoDor
         /// </summary>
         public string GanttDialogSetAnimationDate(string date)
         {
-            if (_ganttViewModel == null || !double.TryParse(date, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+            if (Open.GanttViewModel == null || !double.TryParse(date, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
                 return "";
-            _ganttViewModel.SetCurrentAnimationDate(seconds);
+            Open.GanttViewModel.SetCurrentAnimationDate(seconds);
             return date;
         }
 
         public string GanttDialogStopAnimation()
         {
-            _ganttViewModel?.StopCurrentAnimation();
+            Open.GanttViewModel?.StopCurrentAnimation();
             return "";
         }
 
@@ -149,11 +155,11 @@ namespace ElnoDor
         public string CallCollisionPanel(string jaldaraProcessId, long jaldaraHwnd, string collisionData)
         {
             Collisions collisions = FromXml<Collisions>(collisionData);
-            if (_collisionWindow != null)
+            if (Open.CollisionWindow != null)
             {
-                _collisionViewModel.UpdateCollisionData(collisions);
-                _collisionWindow.Activate();
-                return _collisionWindow.GetWindowHwnd().ToInt64().ToString(CultureInfo.InvariantCulture);
+                Open.CollisionViewModel.UpdateCollisionData(collisions);
+                Open.CollisionWindow.Activate();
+                return Open.CollisionWindow.GetWindowHwnd().ToInt64().ToString(CultureInfo.InvariantCulture);
             }
             CollisionPanelWindow window = new CollisionPanelWindow();
             SetOwner(window, jaldaraHwnd);
@@ -164,12 +170,12 @@ namespace ElnoDor
             window.Closed += (sender, e) =>
             {
                 notifyClosure.Execute(null);
-                _collisionWindow = null;
-                _collisionViewModel = null;
+                Open.CollisionWindow = null;
+                Open.CollisionViewModel = null;
             };
             window.DataContext = viewModel;
-            _collisionWindow = window;
-            _collisionViewModel = viewModel;
+            Open.CollisionWindow = window;
+            Open.CollisionViewModel = viewModel;
             window.Show();
             return windowHwnd.ToInt64().ToString(CultureInfo.InvariantCulture);
         }
@@ -334,22 +340,22 @@ namespace ElnoDor
         /// </summary>
         public long CallWaitDialogWithMessage(string jaldaraProcessId, long jaldaraHwnd, string header, string message)
         {
-            if (_waitWindow == null)
+            if (Open.WaitWindow == null)
             {
-                _waitViewModel = new GeneralWaitDialogViewModel();
-                _waitWindow = new GeneralWaitDialogWindow { DataContext = _waitViewModel };
-                SetOwner(_waitWindow, jaldaraHwnd);
-                _waitWindow.Closed += (sender, e) => _waitWindow = null;
+                Open.WaitViewModel = new GeneralWaitDialogViewModel();
+                Open.WaitWindow = new GeneralWaitDialogWindow { DataContext = Open.WaitViewModel };
+                SetOwner(Open.WaitWindow, jaldaraHwnd);
+                Open.WaitWindow.Closed += (sender, e) => Open.WaitWindow = null;
             }
-            _waitViewModel.Title = header;
-            _waitViewModel.Message = message;
-            _waitWindow.Show();
-            return _waitWindow.GetWindowHwnd().ToInt64();
+            Open.WaitViewModel.Title = header;
+            Open.WaitViewModel.Message = message;
+            Open.WaitWindow.Show();
+            return Open.WaitWindow.GetWindowHwnd().ToInt64();
         }
 
         public void CloseWaitDialog()
         {
-            _waitWindow?.Close();
+            Open.WaitWindow?.Close();
         }
 
         /// <summary>
