@@ -2,6 +2,8 @@ namespace SolbeRex.Dialogs.BuildingAnimation.Model.Domain
 {
     public enum AnimationStatus
     {
-        Stopped, Started, Paused, NotStarted
+        Stopped, Started, Paused,
+        // The panel's buttons test for NotStarted where the view model sets Stopped: one state.
+        NotStarted = Stopped
     }
 }
