@@ -192,10 +192,12 @@ namespace ElnoDor
         internal static string ShowColorDialog(int initColor, bool hasNo, bool autoCadMode, string xmlLocation, int languageMode, string registryKeyPrefix, IntPtr callerHwnd)
         {
             ColorDialogViewModel viewModel = new ColorDialogViewModel(initColor, hasNo, autoCadMode, xmlLocation, languageMode);
-            ColorDialog dialog = new ColorDialog(registryKeyPrefix, callerHwnd) { DataContext = viewModel };
+            ColorDialog dialog = new ColorDialog(registryKeyPrefix, callerHwnd);
             SetOwner(dialog, callerHwnd.ToInt64());
             viewModel.ChangeFrame += dialog.ChangeFrameContent;
             viewModel.CreatePages(ref dialog.ColorTableTree);
+            // Bound once the pages exist, so the spinners and swatches show the initial colour.
+            dialog.DataContext = viewModel;
             return viewModel.GetResultInXML(dialog.ShowDialog() == true);
         }
 
