@@ -191,7 +191,7 @@ namespace WebStandIn
             {
                 using (var writer = JsonReaderWriterFactory.CreateJsonWriter(ms, Encoding.UTF8, false))
                     root.WriteTo(writer);
-                return Encoding.UTF8.GetString(ms.ToArray());
+                return Encoding.UTF8.GetString(ms.ToArray()).Replace("\\/", "/"); // the writer escapes every slash
             }
         }
 

@@ -300,9 +300,10 @@ namespace ElnoDor
                 var xls = (HSSFWorkbook)_book;
                 if (xls.DocumentSummaryInformation == null)
                     xls.CreateInformationProperties();
-                if (xls.DocumentSummaryInformation.CustomProperties == null)
-                    xls.DocumentSummaryInformation.CustomProperties = new NPOI.HPSF.CustomProperties();
-                xls.DocumentSummaryInformation.CustomProperties.Put(name, xml);
+                // The properties are copied into the summary when set, so they are set again after the change.
+                var properties = xls.DocumentSummaryInformation.CustomProperties ?? new NPOI.HPSF.CustomProperties();
+                properties.Put(name, xml);
+                xls.DocumentSummaryInformation.CustomProperties = properties;
             }
         }
 
