@@ -35,16 +35,19 @@ namespace StarterApp.Tests
             return Process.Start(info);
         }
 
-        /// <summary>Ends the processes that run a file of this folder (the hosts that the programs started).</summary>
+        /// <summary>The processes that run a file of this folder (the hosts that the programs started).</summary>
+        public int[] Started(string file = "")
+            => Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)).Where(d =>
+            {
+                try { return File.ReadAllText(Path.Combine(d, "cmdline")).Contains(Path.Combine(Folder, file)); }
+                catch (Exception) { return false; }
+            }).Select(d => int.Parse(Path.GetFileName(d))).ToArray();
+
         private void KillStarted()
         {
-            foreach (string dir in Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)))
+            foreach (int id in Started())
             {
-                try
-                {
-                    if (File.ReadAllText(Path.Combine(dir, "cmdline")).Contains(Folder))
-                        Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
-                }
+                try { Process.GetProcessById(id).Kill(); }
                 catch (Exception) { }
             }
         }

@@ -22,7 +22,7 @@ namespace StarterApp.Tests
         [Fact]
         public async Task StarterAppStartsTheHostFromTheInstallationFolderWithItsArguments()
         {
-            using (var install = new Install("StarterApp.exe", "JaldaRaHost.exe"))
+            using (var install = new Install("StarterApp.exe", "JaldaRaHost.exe", "ALIpcClient2026.dll", "ConfigEmbed.dll", "Newtonsoft.Json.dll"))
             {
                 var starter = install.Start("StarterApp.exe", "drawing one.pro", "-x");
                 var started = Task.Run(() =>
@@ -37,6 +37,8 @@ namespace StarterApp.Tests
                 Assert.Equal("JaldaRaHost stand-in started with arguments: drawing one.pro -x", await started);
                 Assert.True(starter.WaitForExit(30000));
                 Assert.False(File.Exists(install.LogFile("StarterApp")));
+                Thread.Sleep(2000);
+                Assert.NotEmpty(install.Started("JaldaRaHost.exe"));
             }
         }
 
