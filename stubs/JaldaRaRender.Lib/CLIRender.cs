@@ -226,16 +226,19 @@ namespace JaldaRaRender.Lib
         /// <summary>Sends the last pass with the effects applied.</summary>
         private void SendFrame()
         {
-            byte[] bgra;
-            int w, h;
+            if (LastFrame(out byte[] bgra, out int w, out int h))
+                callbacks?.updateRenderImage?.Invoke(new UpdateRenderImageParams(bgra, w, h));
+        }
+
+        /// <summary>The last pass with the effects applied, as BGRA; false before the first pass.</summary>
+        private bool LastFrame(out byte[] bgra, out int w, out int h)
+        {
             lock (sync)
             {
-                if (lastImage == null)
-                    return;
-                bgra = ToBgra(lastImage);
+                bgra = lastImage == null ? null : ToBgra(lastImage);
                 w = lastWidth; h = lastHeight;
+                return bgra != null;
             }
-            callbacks?.updateRenderImage?.Invoke(new UpdateRenderImageParams(bgra, w, h));
         }
 
         /// <summary>Exposure (330 is neutral) and saturation on the linear colour, then gamma, contrast and brightness.</summary>
@@ -291,18 +294,9 @@ namespace JaldaRaRender.Lib
             string initPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "render.png");
             var p = new UIEvent_OpenSaveDialog_params("", initPath, saveFilter, 1, true);
             SendEventToUI(RenderEvents.eRenderEvent.kRenderEvent_OpenSaveDialog, p);
-            if (string.IsNullOrEmpty(p.returnValue))
+            if (string.IsNullOrEmpty(p.returnValue) || !LastFrame(out byte[] bgra, out int w, out int h))
                 return;
 
-            byte[] bgra;
-            int w, h;
-            lock (sync)
-            {
-                if (lastImage == null)
-                    return;
-                bgra = ToBgra(lastImage);
-                w = lastWidth; h = lastHeight;
-            }
             using (var bitmap = new Bitmap(w, h, PixelFormat.Format32bppArgb))
             {
                 var data = bitmap.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Extended WPF Toolkit (not served by NuGet): a plain numeric spinner for bytes.
  * A text box whose Value (byte?) follows the typed text; Up/Down keys step it; text that is not
- * a byte in [Minimum, Maximum] raises InputValidationError and the text reverts to Value.
+ * a byte (0 to 255) raises InputValidationError and the text reverts to Value.
  */
 using System;
 using System.Globalization;
@@ -19,9 +19,6 @@ namespace Xceed.Wpf.Toolkit
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ByteUpDown)d).ShowValue()));
 
         public byte? Value { get => (byte?)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
-        public byte Minimum { get; set; } = byte.MinValue;
-        public byte Maximum { get; set; } = byte.MaxValue;
-        public byte Increment { get; set; } = 1;
 
         public event InputValidationErrorEventHandler InputValidationError;
 
@@ -29,8 +26,8 @@ namespace Xceed.Wpf.Toolkit
         {
             if (e.Key == Key.Up || e.Key == Key.Down)
             {
-                int v = (Value ?? Minimum) + (e.Key == Key.Up ? Increment : -Increment);
-                Value = (byte)Math.Max(Minimum, Math.Min(Maximum, v));
+                int v = (Value ?? 0) + (e.Key == Key.Up ? 1 : -1);
+                Value = (byte)Math.Max(byte.MinValue, Math.Min(byte.MaxValue, v));
                 e.Handled = true;
             }
             else if (e.Key == Key.Enter)
@@ -47,11 +44,11 @@ namespace Xceed.Wpf.Toolkit
         private void Commit()
         {
             if (string.IsNullOrWhiteSpace(Text)) { Value = null; return; }
-            if (int.TryParse(Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out int v) && v >= Minimum && v <= Maximum)
-                Value = (byte)v;
+            if (byte.TryParse(Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out byte v))
+                Value = v;
             else
             {
-                InputValidationError?.Invoke(this, new InputValidationErrorEventArgs(new FormatException($"'{Text}' is not a value between {Minimum} and {Maximum}.")));
+                InputValidationError?.Invoke(this, new InputValidationErrorEventArgs(new FormatException($"'{Text}' is not a value between 0 and 255.")));
                 ShowValue();
             }
         }

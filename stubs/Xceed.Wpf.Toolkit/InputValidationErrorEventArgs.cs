@@ -13,6 +13,5 @@ namespace Xceed.Wpf.Toolkit.Core.Input
         public InputValidationErrorEventArgs(Exception e) { Exception = e; }
 
         public Exception Exception { get; private set; }
-        public bool ThrowException { get; set; }
     }
 }
