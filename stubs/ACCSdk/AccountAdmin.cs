@@ -38,8 +38,6 @@ namespace Autodesk.Construction.AccountAdmin.Model
     public class ProjectUser
     {
         public string Id { get; set; }
-        public string Email { get; set; }
-        public string Name { get; set; }
     }
 
     public class ProjectUsers

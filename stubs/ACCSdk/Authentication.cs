@@ -22,7 +22,6 @@ namespace Autodesk.Authentication.Model
     {
         [JsonProperty("access_token")] public string AccessToken { get; set; }
         [JsonProperty("refresh_token")] public string RefreshToken { get; set; }
-        [JsonProperty("token_type")] public string TokenType { get; set; }
         [JsonProperty("expires_in")] public long? ExpiresIn { get; set; }
         /// <summary>When the access token expires, in milliseconds since 1970 (set from expires_in on receipt).</summary>
         [JsonIgnore] public long? ExpiresAt { get; set; }

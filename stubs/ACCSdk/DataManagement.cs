@@ -19,7 +19,6 @@ namespace Autodesk.DataManagement.Model
 
     public class ResourceIdentifier
     {
-        public string Type { get; set; }
         public string Id { get; set; }
     }
 

@@ -104,7 +104,7 @@ namespace CefSharp.Wpf
         }
 
         private void RaiseLoadingState(bool isLoading)
-            => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(this, _history.Count > 1, false, isLoading));
+            => LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(this, isLoading));
 
         private async void Navigate(string url, string html)
         {
@@ -160,7 +160,7 @@ namespace CefSharp.Wpf
 
         private void Download(string url, Response response)
         {
-            var item = new DownloadItem { Url = url, OriginalUrl = url, SuggestedFileName = response.FileName };
+            var item = new DownloadItem { OriginalUrl = url, SuggestedFileName = response.FileName };
             if (DownloadHandler == null || !DownloadHandler.CanDownload(this, this, url, "GET"))
                 return;
             var before = new BeforeDownloadCallback();

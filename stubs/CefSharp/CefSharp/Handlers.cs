@@ -6,7 +6,6 @@ namespace CefSharp
 {
     public partial class DownloadItem
     {
-        public string Url { get; set; }
         public string OriginalUrl { get; set; }
         public string SuggestedFileName { get; set; }
         public string FullPath { get; set; }

@@ -27,13 +27,13 @@ namespace CefSharp
     public partial class JavascriptObjectRepository : IJavascriptObjectRepository
     {
         public JavascriptBindingSettings Settings { get; } = new JavascriptBindingSettings();
-        public Dictionary<string, object> Objects { get; } = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> _objects = new Dictionary<string, object>();
 
         public void Register(string name, object objectToBind, bool isAsync = false, BindingOptions options = null)
         {
-            if (Objects.ContainsKey(name))
+            if (_objects.ContainsKey(name))
                 throw new ArgumentException("Object already bound: " + name, nameof(name));
-            Objects.Add(name, objectToBind);
+            _objects.Add(name, objectToBind);
         }
     }
 
@@ -47,7 +47,7 @@ namespace CefSharp
         public static void ExecuteScriptAsync(this IWebBrowser browser, string methodName, params object[] args)
             => browser.ExecuteScriptAsync(GetScriptForJavascriptMethodWithArgs(methodName, args));
 
-        public static string GetScriptForJavascriptMethodWithArgs(string methodName, object[] args)
+        private static string GetScriptForJavascriptMethodWithArgs(string methodName, object[] args)
             => methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(ToLiteral)) + ");";
 
         private static string ToLiteral(object value)

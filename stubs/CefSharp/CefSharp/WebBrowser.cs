@@ -69,15 +69,11 @@ namespace CefSharp
     public partial class LoadingStateChangedEventArgs : EventArgs
     {
         public IBrowser Browser { get; }
-        public bool CanGoBack { get; }
-        public bool CanGoForward { get; }
         public bool IsLoading { get; }
 
-        public LoadingStateChangedEventArgs(IBrowser browser, bool canGoBack, bool canGoForward, bool isLoading)
+        public LoadingStateChangedEventArgs(IBrowser browser, bool isLoading)
         {
             Browser = browser;
-            CanGoBack = canGoBack;
-            CanGoForward = canGoForward;
             IsLoading = isLoading;
         }
     }
