@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using RenbeRen.LoginPlugin.Services;
 using Xunit;
@@ -16,47 +13,19 @@ namespace RenbeRenLoginPluginClient.Tests
     public class DownloadTests : IDisposable
     {
         private static readonly byte[] Drawing = Encoding.UTF8.GetBytes(new string('x', 200000));
-        private readonly HttpListener _listener = new HttpListener();
-        private readonly string _baseUrl;
+        private readonly WebStandIn.WebServer _server = WebStandIn.WebServer.StartOnFreePort();
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "fastview-download-" + Guid.NewGuid().ToString("N"));
         private readonly DownloadService _service = new DownloadService(new LoggingService());
 
+        /// <summary>Serves the drawing at /files/plan.dwg; the server answers 404 elsewhere.</summary>
         public DownloadTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _baseUrl = $"http://127.0.0.1:{port}/";
-            _listener.Prefixes.Add(_baseUrl);
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        /// <summary>Serves the drawing at /files/plan.dwg and 404 elsewhere.</summary>
-        private void Serve()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                if (context.Request.Url.AbsolutePath == "/files/plan.dwg")
-                {
-                    context.Response.ContentLength64 = Drawing.Length;
-                    context.Response.OutputStream.Write(Drawing, 0, Drawing.Length);
-                }
-                else
-                {
-                    context.Response.StatusCode = 404;
-                }
-                context.Response.Close();
-            }
+            _server.Map("GET", "/files/plan\\.dwg", (context, match) => WebStandIn.WebServer.Reply(context, 200, Drawing, "application/octet-stream"));
         }
 
         public void Dispose()
         {
-            _listener.Close();
+            _server.Dispose();
             if (Directory.Exists(_folder))
                 Directory.Delete(_folder, true);
         }
@@ -67,7 +36,7 @@ namespace RenbeRenLoginPluginClient.Tests
             string target = Path.Combine(_folder, "7", "dwg_fast_view", "plan.dwg");
             var reports = new List<(string Status, int Progress, long Bytes, long? Total)>();
 
-            await _service.DownloadFileAsync(_baseUrl + "files/plan.dwg", target, p => reports.Add((p.Status, p.Progress, p.DownloadedBytes, p.TotalBytes)));
+            await _service.DownloadFileAsync(_server.Prefix + "files/plan.dwg", target, p => reports.Add((p.Status, p.Progress, p.DownloadedBytes, p.TotalBytes)));
 
             Assert.Equal(Drawing, File.ReadAllBytes(target));
             Assert.Equal(("success", 100, (long)Drawing.Length, (long?)Drawing.Length), reports[reports.Count - 1]);
@@ -80,7 +49,7 @@ namespace RenbeRenLoginPluginClient.Tests
             string target = Path.Combine(_folder, "missing.dwg");
             DownloadProgressInfo last = null;
 
-            await Assert.ThrowsAsync<HttpRequestException>(() => _service.DownloadFileAsync(_baseUrl + "files/missing.dwg", target, p => last = p));
+            await Assert.ThrowsAsync<HttpRequestException>(() => _service.DownloadFileAsync(_server.Prefix + "files/missing.dwg", target, p => last = p));
 
             Assert.Equal("error", last.Status);
             Assert.False(string.IsNullOrEmpty(last.Error));
