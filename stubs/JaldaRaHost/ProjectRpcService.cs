@@ -1,14 +1,16 @@
 // Stand-in for the CAD host's JSON commands (sent in cGeneralRPCCall): it answers OpenProject, GetViews, GetViewGraph,
 // ExecuteQuery and the transaction commands from the JaldaRaXP project file that it has loaded, and answers ok:false
-// with a failure for what it cannot do. It opens the project of "-project <file>" (else SampleProject.xml next to the
-// program, as IpcHostService does) or of OpenProject. The project shows as one view (id 1) holding all of its
-// buildings and levels.
+// with a failure for what it cannot do. It works on the project that IpcHostService has loaded ("-project <file>",
+// else SampleProject.xml, or the file of OpenProject), so that the legacy and the JSON commands see each other's
+// changes. The project shows as one view (id 1) holding all of its buildings and levels.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using ALIpcClient_2026.Variables;
 using ALIpcClient_2026.XMLParse;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -18,20 +20,15 @@ namespace JaldaRaHost
     public class ProjectRpcService : IHostService
     {
         private const int ProjectViewId = 1;
-        private readonly object _sync = new object();
         private readonly Dictionary<int, List<JObject>> _transactions = new Dictionary<int, List<JObject>>();
         private int _lastTxId;
-        private string _path;
+        private IpcHostService _host;
 
-        /// <summary>The project that is open (null before the first OpenProject or "-project file").</summary>
-        public TJaldaRaXP Model { get; private set; }
+        /// <summary>The host's project as the typed model, read again for each request.</summary>
+        private TJaldaRaXP _model;
 
         public void Start(string[] args)
         {
-            int i = Array.IndexOf(args, "-project");
-            string path = i >= 0 && i + 1 < args.Length ? args[i + 1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleProject.xml");
-            if (File.Exists(path) || i >= 0)
-                Open(path);
             IpcHostService.GeneralRpcHandler = Handle;
         }
 
@@ -43,8 +40,8 @@ namespace JaldaRaHost
             public Refusal(string code, string message) : base(message) { Code = code; }
         }
 
-        /// <summary>Answers one JSON request with the JSON envelope {meta, ok, cmd, error, failures, payload}.</summary>
-        public string Handle(string request)
+        /// <summary>Answers one JSON request on the host's project with the JSON envelope {meta, ok, cmd, error, failures, payload}.</summary>
+        public string Handle(IpcHostService host, string request)
         {
             var watch = Stopwatch.StartNew();
             JObject req = null;
@@ -53,8 +50,9 @@ namespace JaldaRaHost
             try
             {
                 req = JObject.Parse(request);
-                lock (_sync)
-                    payload = Run((string)req["cmd"], req["payload"] as JObject ?? new JObject());
+                _host = host;
+                _model = TJaldaRaXP.FromXML(host.Model.ToString());
+                payload = Run((string)req["cmd"], req["payload"] as JObject ?? new JObject());
             }
             catch (Refusal e) { error = e.Message; code = e.Code; }
             catch (Exception e) { error = e.Message; code = e is JsonException ? "BadRequest" : "Failed"; }
@@ -82,12 +80,11 @@ namespace JaldaRaHost
             switch (cmd)
             {
                 case "OpenProject":
-                    if (p["options"]?["save"]?.Type == JTokenType.Boolean && (bool)p["options"]["save"] && Model != null)
-                        File.WriteAllText(_path, Model.ToXML());
+                    if (p["options"]?["save"]?.Type == JTokenType.Boolean && (bool)p["options"]["save"])
+                        _host.Model.Save(_host.ProjectPath);
                     Open((string)p["filePath"]);
                     return new JObject { ["result"] = true };
                 case "GetViews":
-                    RequireProject();
                     return new JObject { ["views"] = new JArray(ViewJson()) };
                 case "GetViewGraph":
                     RequireView((int?)p["viewId"]);
@@ -95,7 +92,7 @@ namespace JaldaRaHost
                     {
                         ["view"] = ViewJson(),
                         ["layerDefinition"] = new JObject { ["usesProjectDefinition"] = true },
-                        ["buildings"] = new JArray((Model.Buildings?.Building ?? new TxpBuilding[0]).Select(b => new JObject
+                        ["buildings"] = new JArray((_model.Buildings?.Building ?? new TxpBuilding[0]).Select(b => new JObject
                         {
                             ["id"] = b.Identifier,
                             ["name"] = b.Name,
@@ -110,7 +107,6 @@ namespace JaldaRaHost
                 case "ExecuteQuery":
                     return Query(p);
                 case "BeginTransaction":
-                    RequireProject();
                     _transactions[++_lastTxId] = new List<JObject>();
                     return new JObject { ["txId"] = _lastTxId };
                 case "Execute":
@@ -133,20 +129,14 @@ namespace JaldaRaHost
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 throw new Refusal("FileNotFound", "Project file not found: " + path);
-            Model = TJaldaRaXP.FromXML(File.ReadAllText(path)) ?? throw new Refusal("NoProject", "The file holds no project: " + path);
-            _path = path;
+            if (TJaldaRaXP.FromXML(File.ReadAllText(path)) == null)
+                throw new Refusal("NoProject", "The file holds no project: " + path);
+            _host.Open(path);
             _transactions.Clear();
-        }
-
-        private void RequireProject()
-        {
-            if (Model == null)
-                throw new Refusal("NoProject", "No project is open.");
         }
 
         private void RequireView(int? viewId)
         {
-            RequireProject();
             if (viewId != ProjectViewId)
                 throw new Refusal("UnknownView", "The project has no view " + viewId + ".");
         }
@@ -156,7 +146,7 @@ namespace JaldaRaHost
             return new JObject
             {
                 ["id"] = ProjectViewId,
-                ["name"] = Model.ProjectProperties?.ProjName ?? Path.GetFileNameWithoutExtension(_path),
+                ["name"] = _model.ProjectProperties?.ProjName ?? Path.GetFileNameWithoutExtension(_host.ProjectPath),
                 ["kind"] = 0 // ViewTop
             };
         }
@@ -164,7 +154,7 @@ namespace JaldaRaHost
         /// <summary>Every element of the project: its ID and its general part (kind, property sets).</summary>
         private List<KeyValuePair<int, TGeneralParams>> Elements()
         {
-            return Model.GetIdValues().Zip(Model.GetGeneralValues(), (id, gp) => new KeyValuePair<int, TGeneralParams>(id, gp)).ToList();
+            return _model.GetIdValues().Zip(_model.GetGeneralValues(), (id, gp) => new KeyValuePair<int, TGeneralParams>(id, gp)).ToList();
         }
 
         private static IEnumerable<TxpProperty> Properties(TGeneralParams gp, string name)
@@ -179,7 +169,6 @@ namespace JaldaRaHost
             var scope = p["scope"] as JObject;
             if (scope?["inView"] != null)
                 RequireView((int?)scope["inView"]);
-            RequireProject();
             var kinds = scope?["viewKinds"] as JArray;
             var filter = p["filter"] as JObject ?? throw new Refusal("BadFilter", "The query has no filter.");
             var found = kinds != null && !kinds.Values<int>().Contains(0)
@@ -246,13 +235,17 @@ namespace JaldaRaHost
             if (committed)
                 foreach (var o in ops)
                 {
-                    int id = (int)o["args"]["id"];
+                    XElement element = _host.FindElement(new ItemID(0, (int)o["args"]["id"]));
                     if ((string)o["op"] == "Delete")
-                        Remove(id);
+                    {
+                        element.Parent.SetAttributeValue("Count", element.Parent.Elements().Count() - 1);
+                        element.Remove();
+                    }
                     else
                         foreach (var x in (o["args"]["properties"] as JObject ?? new JObject()).Properties())
-                            foreach (var property in Properties(elements.First(e => e.Key == id).Value, x.Name))
-                                property.Value = (string)x.Value;
+                            foreach (var property in element.Elements("GeneralParams").Elements("PropertySets").Elements("Property_Set")
+                                         .Elements("Properties").Elements("Property").Where(e => (string)e.Attribute("Name") == x.Name))
+                                property.SetAttributeValue("Value", (string)x.Value);
                 }
 
             var deleted = committed ? ops.Where(o => (string)o["op"] == "Delete").Select(o => (int)o["args"]["id"]).ToList() : new List<int>();
@@ -263,26 +256,6 @@ namespace JaldaRaHost
                 ["result"] = committed ? "Committed" : "Aborted",
                 ["changeSet"] = new JObject { ["created"] = new JArray(), ["modified"] = idList(modified), ["deleted"] = idList(deleted) }
             };
-        }
-
-        /// <summary>Takes the element out of the collection of the model that holds it.</summary>
-        private void Remove(int id)
-        {
-            foreach (var list in typeof(TJaldaRaXP).GetProperties().Select(x => x.GetValue(Model)).Where(x => x != null))
-            {
-                var itemsProperty = list.GetType().GetProperties().FirstOrDefault(x => x.PropertyType.IsArray);
-                var idProperty = itemsProperty?.PropertyType.GetElementType().GetProperty("ID");
-                if (idProperty == null || !(itemsProperty.GetValue(list) is Array items))
-                    continue;
-                var kept = items.Cast<object>().Where(x => (int)idProperty.GetValue(x) != id).ToArray();
-                if (kept.Length == items.Length)
-                    continue;
-                var typed = Array.CreateInstance(items.GetType().GetElementType(), kept.Length);
-                Array.Copy(kept, typed, kept.Length);
-                itemsProperty.SetValue(list, typed);
-                list.GetType().GetProperty("Count")?.SetValue(list, kept.Length);
-                return;
-            }
         }
     }
 }

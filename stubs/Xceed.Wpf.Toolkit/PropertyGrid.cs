@@ -20,15 +20,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
     public partial class PropertyValueChangedEventArgs : RoutedEventArgs
     {
-        public PropertyValueChangedEventArgs(RoutedEvent routedEvent, object source, object oldValue, object newValue)
-            : base(routedEvent, source)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; private set; }
-        public object NewValue { get; private set; }
+        public PropertyValueChangedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source) { }
     }
 
     public partial class PropertyGrid : ContentControl
@@ -106,7 +98,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 return;
             p.SetValue(target, newValue);
             SelectedProperty = p.Name;
-            RaiseEvent(new PropertyValueChangedEventArgs(PropertyValueChangedEvent, this, oldValue, newValue));
+            RaiseEvent(new PropertyValueChangedEventArgs(PropertyValueChangedEvent, this));
         }
     }
 }

@@ -86,6 +86,10 @@ namespace ALIpcClient2026.Tests
             Assert.Equal(new[] { 12 }, commit.ChangeSet.Modified.Select(e => e.Id));
             Assert.Equal(new[] { 31 }, commit.ChangeSet.Deleted.Select(e => e.Id));
             Assert.Throws<InvalidOperationException>(() => tx.Execute("Delete", new { id = 11 }));
+            // the legacy commands answer from the same project
+            string xml = "";
+            Assert.True(_project.Client.SendGetPropertiesCommand(ALIpcClient_2026.Variables.ItemIDArray.FromString("1:12"), true, out var props) && props.GetResult(ref xml));
+            Assert.Equal("0.35", ALIpcClient_2026.XMLParse.TJaldaRaXP.FromXML(xml).GetGeneralValues().Single().PropertySets.Property_Set[0].Properties.Property[0].Value);
 
             Transaction undone = _project.Transactions.Begin("Thin wall");
             undone.Execute("Update", new { id = 11, properties = new { Width = "0.01" } });
