@@ -11,7 +11,7 @@ using Microsoft.Win32;
 
 namespace ALS.Updater
 {
-    public static partial class UpdaterClass
+    public static class UpdaterClass
     {
         private const string RestartArgument = "-ALRestart";
         private const string ProfUISResetArgument = "-ProfUISReset";
@@ -44,16 +44,15 @@ namespace ALS.Updater
             return true;
         }
 
-        /// <summary>Sends each report file named in the arguments to the crash-report server; true when all arrived.</summary>
-        public static bool HandleCrashReportUpload(string[] args)
+        /// <summary>Sends each report file named in the arguments to the crash-report server; a failure is logged.</summary>
+        public static void HandleCrashReportUpload(string[] args)
         {
             string server = ConfigurationManager.AppSettings["CrashReportServer"];
             if (string.IsNullOrEmpty(server))
             {
                 Log.Error("No crash report server set (appSetting CrashReportServer)", true);
-                return false;
+                return;
             }
-            bool uploaded = args.Length > 0;
             foreach (string file in args)
             {
                 try
@@ -65,10 +64,8 @@ namespace ALS.Updater
                 catch (Exception ex)
                 {
                     Log.Error("Crash report upload failed: " + file + ": " + ex.Message, true);
-                    uploaded = false;
                 }
             }
-            return uploaded;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the crash-report server that 008 CrashReportUpload sends to: POST crashreport/NAME stores the
-// report under its name, GET crashreport/NAME gives it back, GET crashreport lists the names.
+// report under its name, GET crashreport/NAME gives it back.
 using System.Collections.Concurrent;
-using System.Linq;
 
 namespace WebStandIn
 {
@@ -23,8 +22,6 @@ namespace WebStandIn
                 else
                     WebServer.Reply(context, 404, "{\"error\":\"no such report\"}");
             });
-            server.Map("GET", "/crashreport/?", (context, match) =>
-                WebServer.Reply(context, 200, string.Join("\n", _reports.Keys.OrderBy(k => k)), "text/plain"));
         }
     }
 }
