@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -68,7 +69,7 @@ namespace ALDOTNet2Dll.Tests
         }
 
         [Fact]
-        public void AWrongPasswordOrAMissingFileFails()
+        public void AWrongPasswordAMissingFileOrAnotherSchemeFails()
         {
             _uploader.PrepareFileForUpload(MakeFile("refused.txt", "no"));
             Assert.Equal(0, _uploader.UploadPreparedFiles(_ftp.Address, FtpServer.User, "wrong", "ftp", false, true));
@@ -78,6 +79,13 @@ namespace ALDOTNet2Dll.Tests
             _uploader.PrepareFileForDownload("not-there.txt");
             Assert.Equal(0, _uploader.DownloadPreparedFiles(_ftp.Address, FtpServer.User, FtpServer.Password, "ftp", false, true));
             Assert.False(File.Exists(Path.Combine(_dir, "not-there.txt")));
+
+            string file = MakeFile("elsewhere.txt", "no");
+            _uploader.PrepareFileForUpload(file);
+            Assert.Equal(0, _uploader.UploadPreparedFiles("sftp://" + _ftp.Address, FtpServer.User, FtpServer.Password, "ftp", false, true));
+            var engine = new FTPUploader.FTPUploader();
+            Assert.False(engine.uploadFiles("http://" + _ftp.Address, FtpServer.User, FtpServer.Password, "ftp", new List<string> { file }, null));
+            Assert.NotEmpty(engine.LastError);
         }
     }
 }

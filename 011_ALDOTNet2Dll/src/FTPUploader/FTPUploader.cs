@@ -41,7 +41,7 @@ namespace FTPUploader
                 progress?.Invoke("", 100);
                 return true;
             }
-            catch (Exception ex) when (ex is WebException || ex is IOException || ex is UriFormatException || ex is UnauthorizedAccessException)
+            catch (Exception ex)
             {
                 LastError = ex.Message;
                 return false;
