@@ -10,8 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Media;
-using System.Xml;
-using System.Xml.Serialization;
 
 namespace EmbeddedSampleApplication.Model
 {
@@ -195,21 +193,8 @@ namespace EmbeddedSampleApplication.Model
                 obj.GeneralParams.Attributes.Color.B = b;
             }
 
-            var newXmlRoot = new XmlRootAttribute
-            {
-                ElementName = "JaldaRaXP",
-                IsNullable = false
-            };
-
-            var writer = new XmlSerializer(typeof(TJaldaRaXP), newXmlRoot);
-            using (var sWriter = new StringWriter())
-            {
-                writer.Serialize(sWriter, _jaldaRaData);
-                var xmlString = sWriter.ToString();
-
-                if (!_client.SendCommand(ALServerCommandType.ALTER_PROPERTIES_FROM_XML, xmlString, true, out _))
-                    ChangeColorCommandFailed?.Invoke(this, EventArgs.Empty);
-            }
+            if (!_client.SendCommand(ALServerCommandType.ALTER_PROPERTIES_FROM_XML, _jaldaRaData.ToXML(), true, out _))
+                ChangeColorCommandFailed?.Invoke(this, EventArgs.Empty);
         }
 
         internal List<int> GetIdsOfSelectedItems()
@@ -230,6 +215,11 @@ namespace EmbeddedSampleApplication.Model
 
         internal void CloseConnection()
         {
+            if (_jaldaraProcess != null)
+            {
+                _jaldaraProcess.Exited -= JaldaraProcess_Exited;
+                _jaldaraProcess.Dispose();
+            }
             if (_client == null) return;
             _client.Disconnect();
             _client.Dispose();
@@ -289,6 +279,7 @@ namespace EmbeddedSampleApplication.Model
 
             if (jaldaRaData == null)
                 return false;
+            _jaldaRaData = jaldaRaData;
 
             var generalValues = GetGeneralValuesFromItems(jaldaRaData);
             var idValues = GetIdValuesFromItems(jaldaRaData);
@@ -356,7 +347,7 @@ namespace EmbeddedSampleApplication.Model
             {
                 SelectedItemCount = idValues.Count,
                 ItemToDisplay = displayedItem,
-                PropertySets = propertySets.Where(x => propertySets.Count(y => y.Name == x.Name) == idValues.Count).ToList()
+                PropertySets = propertySets.GroupBy(x => x.Name).Where(g => g.Count() == idValues.Count).Select(g => g.First()).ToList()
             });
             return true;
         }
@@ -701,32 +692,7 @@ namespace EmbeddedSampleApplication.Model
 
             try
             {
-                File.WriteAllText(_xmlPath, xmlString);
-                using (var reader = new StringReader(xmlString))
-                {
-                    var xmlReader = XmlReader.Create(reader, new XmlReaderSettings
-                    {
-                        CheckCharacters = false
-                    }); // set checkCharacters to false because in TXT or other Localizations JaldaRa creates invalid values for actual Encoding
-
-                    // Initializing the XmlAttributes  
-                    var newXmlRoot = new XmlRootAttribute
-                    {
-                        ElementName = "JaldaRaXP",
-                        IsNullable = true
-                    };
-
-                    // creating a new object of the
-                    // XmlSerializer class by passing it the
-                    // type of the class object and the
-                    // XmlAttribute object  
-                    var reader1 = new XmlSerializer(typeof(TJaldaRaXP), newXmlRoot);
-
-                    // Deserialization  
-                    _jaldaRaData = (TJaldaRaXP)reader1.Deserialize(xmlReader);
-                    xmlReader.Close();
-                    return _jaldaRaData;
-                }
+                return TJaldaRaXP.FromXML(xmlString, _xmlPath);
             }
             catch (Exception ex)
             {
