@@ -83,7 +83,7 @@ namespace EvmeRa.WPF.Model
             }
             catch (Exception)
             {
-                return true;
+                return false;
             }
         }
 
