@@ -24,8 +24,10 @@ namespace EvmeRa.WPF.Model
             res._recentUrl = _recentUrl;
 
             XmlSerializer writer = new XmlSerializer(typeof(jaldaraWarehouseResult));
-            var stream = File.Create(_resultFilePath);
-            writer.Serialize(stream, res);
+            using (var stream = File.Create(_resultFilePath))
+            {
+                writer.Serialize(stream, res);
+            }
             CloseApp();
         }
     }
