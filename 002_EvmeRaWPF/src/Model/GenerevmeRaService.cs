@@ -54,8 +54,10 @@ namespace EvmeRa.WPF.Model
 
             XmlSerializer ser = new XmlSerializer(typeof(generalResult));
 
-            var stream = File.Create(_resultFilePath);
-            ser.Serialize(stream, _result);
+            using (var stream = File.Create(_resultFilePath))
+            {
+                ser.Serialize(stream, _result);
+            }
             CloseApp();
         }
     }
