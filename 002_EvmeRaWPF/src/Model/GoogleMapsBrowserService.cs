@@ -171,8 +171,10 @@ namespace EvmeRa.WPF.Model
 
                     using (MemoryStream mem = new MemoryStream(data))
                     {
-                        Image image = Image.FromStream(mem);
-                        image.Save(tempPath, ImageFormat.Png);
+                        using (Image image = Image.FromStream(mem))
+                        {
+                            image.Save(tempPath, ImageFormat.Png);
+                        }
                     }
                     this.ExecuteFunctionHandler?.Invoke(this, new GoogleMapsEventArgs());
                 return;
