@@ -31,6 +31,7 @@ namespace EvmeRa.WPF.Model
         /// </summary>
         public override async Task OnDownloadCompletedAsync(DownloadCompletedEventArgs e, bool multipleDownload)
         {
+            _multipleDownload = multipleDownload;
             var res = new showroomResult();
             res._downloadedFilePath = e.FullPath;
             res._url = e.Url;
@@ -62,7 +63,7 @@ namespace EvmeRa.WPF.Model
                     await new StreamReader(pipeStream).ReadLineAsync();
                 }
             }
-            catch (Exception ex){ }
+            catch (Exception ex){ CloseApp(); }
         }
 
         public override async void OnClosing()
