@@ -60,7 +60,10 @@ namespace EvmeRa.WPF.Model
 					CloseApp();
 				}
 			}
-			catch (Exception) { }
+			catch (Exception)
+			{
+				CloseApp();
+			}
 		}
 		
 		public override async void OnClosing()
