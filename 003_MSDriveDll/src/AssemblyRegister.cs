@@ -15,7 +15,7 @@ namespace MSDriveDll
         {
             string[] nameParts = args.Name.Split(',');
             string assemblyFileName = nameParts[0];
-            Version assemblyVersion = Version.Parse(nameParts[1].Split('=')[1]);
+            Version assemblyVersion = nameParts.Length > 1 ? Version.Parse(nameParts[1].Split('=')[1]) : new Version();
 
             string requestedAssemblyPath;
 
