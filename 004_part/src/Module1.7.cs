@@ -972,12 +972,12 @@ internal partial class Module1
 
     internal static unsafe float GetVector4Y(CALVector4* a)
     {
-        return *(float*)a;
+        return *((float*)a + 1);
     }
 
     internal static unsafe float GetVector4Z(CALVector4* a)
     {
-        return *(float*)a;
+        return *((float*)a + 2);
     }
 
     /// <summary>
