@@ -91,7 +91,7 @@ namespace SolbeRex.Dialogs.BuildingAnimation.Model.ValueConverters
             }
 
             double top = Math.Min(marginSource.Top + actualActivityHeight / 2 - actualTextHeight / 2 - marginPeriod.Top, actualPeriodHeight / 2);
-            double bottom = actualPeriodWidth - top - marginPeriod.Top - marginPeriod.Bottom - actualTextHeight;
+            double bottom = actualPeriodHeight - top - marginPeriod.Top - marginPeriod.Bottom - actualTextHeight;
 
             return new Thickness(marginSource.Left - actualActivityWidth / 2, top, marginSource.Right, bottom);
         }
