@@ -62,7 +62,7 @@ namespace SolbeRex.Dialogs.BuildingAnimation.View
 
         private void PeriodScrollArea_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            if (e.VerticalChange != 0)
+            if (e.VerticalChange != 0 || e.HorizontalChange != 0)
             {
                 NameScrollArea.ScrollToVerticalOffset(e.VerticalOffset);
                 HeaderScrollArea.ScrollToHorizontalOffset(e.HorizontalOffset);
