@@ -285,7 +285,8 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                     Name = PredefinedActivityNames.FirstOrDefault(),
                     Parent = selectedActivity?.Parent,
                     Periods = new ObservableCollection<PeriodViewModel> { newPeriod },
-                    BuildingAnimationViewModel = this
+                    BuildingAnimationViewModel = this,
+                    IsWeekendExcluded = IsWeekendExcluded
                 };
                 if (selectedActivity?.Parent != null)
                 {
@@ -319,7 +320,8 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                         Name = PredefinedActivityNames.FirstOrDefault(),
                         Parent = null,
                         Periods = new ObservableCollection<PeriodViewModel> { period },
-                        BuildingAnimationViewModel = this
+                        BuildingAnimationViewModel = this,
+                        IsWeekendExcluded = IsWeekendExcluded
                     };
                     activity.ActivityWasSelected += OnSelectionChanged;
                     activity.NewNameWasEntered += OnNewNameWasEntered;
@@ -363,7 +365,8 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                     Name = PredefinedActivityNames.FirstOrDefault(),
                     Parent = selectedActivity?.Parent,
                     Periods = new ObservableCollection<PeriodViewModel> { newPeriod },
-                    BuildingAnimationViewModel = this
+                    BuildingAnimationViewModel = this,
+                    IsWeekendExcluded = IsWeekendExcluded
                 };
                 if (selectedActivity?.Parent != null)
                 {
@@ -430,6 +433,7 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                     subActivity.Periods = new ObservableCollection<PeriodViewModel> { tempPeriod };
                 }
 
+                subActivity.IsWeekendExcluded = IsWeekendExcluded;
                 subActivity.ActivityWasSelected += OnSelectionChanged;
                 subActivity.NewNameWasEntered += OnNewNameWasEntered;
                 subActivity.PeriodDateChanged += (senderActivity, dateChangeArgs) => OnPeriodDateChanged();
@@ -1047,13 +1051,12 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                 }
             }
             PredefinedActivityNames.Clear();
-            if (animationData.UserTypes == null || animationData.UserTypes.Items == null || animationData.UserTypes.Items.Types == null || animationData.UserTypes.Items.Types.Length < 1)
+            if (animationData.UserTypes != null && animationData.UserTypes.Items != null && animationData.UserTypes.Items.Types != null)
             {
-                return;
-            }
-            foreach (ConstructionAnimationType userType in animationData.UserTypes.Items.Types)
-            {
-                PredefinedActivityNames.Add(userType.Name);
+                foreach (ConstructionAnimationType userType in animationData.UserTypes.Items.Types)
+                {
+                    PredefinedActivityNames.Add(userType.Name);
+                }
             }
             foreach (ActivityViewModel activity in Activities)
             {
@@ -1565,7 +1568,8 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
                 IsNameFocused = false,
                 Periods = new ObservableCollection<PeriodViewModel>(),
                 Children = new List<ActivityViewModel>(),
-                BuildingAnimationViewModel = this
+                BuildingAnimationViewModel = this,
+                IsWeekendExcluded = IsWeekendExcluded
             };
             activity.ActivityWasSelected += OnSelectionChanged;
             activity.NewNameWasEntered += OnNewNameWasEntered;
