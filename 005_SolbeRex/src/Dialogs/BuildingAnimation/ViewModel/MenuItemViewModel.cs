@@ -50,6 +50,7 @@ namespace SolbeRex.Dialogs.BuildingAnimation.ViewModel
         internal void RefreshProperties()
         {
             this.OnPropertyChanged("IsEnabled");
+            this.OnPropertyChanged("TooltipForDisabledControl");
         }
         #endregion
         #region Private properties
