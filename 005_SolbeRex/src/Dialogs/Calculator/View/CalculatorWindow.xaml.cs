@@ -29,11 +29,15 @@ namespace SolbeRex.Dialogs.Calculator.View
                 return;
             }
 
+            var source = PresentationSource.FromVisual(this);
+            var scaleX = source?.CompositionTarget?.TransformToDevice.M11 ?? 1.0;
+            var scaleY = source?.CompositionTarget?.TransformToDevice.M22 ?? 1.0;
+
             MoveThisWindow(new Rectangle(
                 screenPositionX,
                 screenPositionY,
-                Convert.ToInt32(Width),
-                Convert.ToInt32(Height)));
+                Convert.ToInt32(Width * scaleX),
+                Convert.ToInt32(Height * scaleY)));
         }
 
         private void CalculatorWindow_SourceInitialized(object sender, EventArgs e)
