@@ -235,18 +235,15 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
 
                         })
                     });
-                    // Revisions of one file are keyed by modification date with a reversed
-                    // comparer, so they come out newest first. SortedList rejects duplicate keys,
-                    // so two revisions with the same date throw, and the outer catch then ends the
-                    // whole listing.
-                    SortedList<DateTime, CloudFileItem> CloudRevisionFiles = new SortedList<DateTime, CloudFileItem>(new DescComparer<DateTime>());
+                    // Revisions of one file are collected and then ordered by modification date,
+                    // so they come out newest first; revisions sharing a date are all kept.
+                    List<CloudFileItem> CloudRevisionFiles = new List<CloudFileItem>();
                     foreach (CloudRevisionFile revision in file.RevisionList)
                     {
                         // Revision rows start hidden and are shown through the file row's revision
                         // command. The indented name prefix sets them apart in the list and is
                         // stripped again before download. They get no remove or revision command.
                         CloudRevisionFiles.Add(
-                            revision.ModificationDate,
                             new CloudFileItem
                             {
                                 Name = "   - " + file.FileNameWithExtension,
@@ -260,9 +257,8 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
                                     IsBusyDownload = true;
                                     CloudFileItem item = param as CloudFileItem;
                                     // Strips the "   - " prefix, e.g. "   - plan.x" becomes
-                                    // "plan.x"; a real file name that begins with spaces or dashes
-                                    // loses those characters too.
-                                    string orgName = item.Name.TrimStart(new char[] { ' ', '-' });
+                                    // "plan.x"; the real file name is kept whole.
+                                    string orgName = item.Name.Substring("   - ".Length);
                                     string path = await _model.DownloadFile(orgName, item.FileId, revision.SizeInBytes, item.RevisionId);
                                     IsBusyDownload = false;
                                     if (!String.IsNullOrEmpty(path))
@@ -286,7 +282,7 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
                     }
                     // Added straight after their file row, so each file's revisions sit directly
                     // beneath it in the flat list.
-                    foreach (CloudFileItem item in CloudRevisionFiles.Values)
+                    foreach (CloudFileItem item in CloudRevisionFiles.OrderByDescending(x => x.Date))
                     {
                         CloudFiles.Add(item);
                     }
@@ -316,18 +312,6 @@ namespace SolbeRex.Dialogs.CloudBrowseAndDownloadDialog.ViewModel
         internal void WindowIsClosed()
         {
             _model.CancelAndDisposeToken();
-        }
-    }
-
-    /// <summary>
-    /// Swaps the arguments of the default comparer so larger values sort first, e.g. a later date
-    /// is placed before an earlier one.
-    /// </summary>
-    class DescComparer<DateTime> : IComparer<DateTime>
-    {
-        public int Compare(DateTime x, DateTime y)
-        {
-            return Comparer<DateTime>.Default.Compare(y, x);
         }
     }
 }
