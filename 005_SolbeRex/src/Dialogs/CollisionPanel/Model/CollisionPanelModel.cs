@@ -35,12 +35,14 @@ namespace SolbeRex.Dialogs.CollisionPanel.Model {
         {
             var wpar = Marshal.StringToBSTR("1");
             SendMessage(_jaldaraHwnd, _jaldaRaMessageId, wpar.ToInt64(), 2);
+            Marshal.FreeBSTR(wpar);
         }
 
         public void SendMessageAboutSelectionChanged(int id1, int id2)
         {
             var wpar = Marshal.StringToBSTR(String.Format("{0}:{1}", id1, id2));
             SendMessage(_jaldaraHwnd, _jaldaRaMessageId, wpar.ToInt64(), 5);
+            Marshal.FreeBSTR(wpar);
         }
     }
 }
