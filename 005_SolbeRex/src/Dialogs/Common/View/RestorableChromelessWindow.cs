@@ -53,7 +53,7 @@ public class RestorableChromelessWindow : Window
         }
         // OpenSubKey opens the key read-only and gives null when it doesn't exist yet, as on a
         // first run, leaving the window's own default bounds in place.
-        var key                     = Registry.CurrentUser.OpenSubKey(_registryKeyPrefix + "\\Dialogs");
+        using var key               = Registry.CurrentUser.OpenSubKey(_registryKeyPrefix + "\\Dialogs");
         if(key == null) 
         {
             return;
@@ -128,7 +128,7 @@ public class RestorableChromelessWindow : Window
 
         // CreateSubKey opens the key for writing, or creates it if absent, so the first close of a
         // dialog creates the entries that later openings read.
-        var key                     = Registry.CurrentUser.CreateSubKey(_registryKeyPrefix + "\\Dialogs", true);
+        using var key               = Registry.CurrentUser.CreateSubKey(_registryKeyPrefix + "\\Dialogs", true);
         if(key == null)
         {
             return;
