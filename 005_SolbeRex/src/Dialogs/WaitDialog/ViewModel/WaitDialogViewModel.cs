@@ -44,7 +44,14 @@ namespace SolbeRex.Dialogs.WaitDialog.ViewModel
         /// </summary>
         public async void LoginOnLoad()
         {
-            LoggedUser = await _model.SignIn();
+            try
+            {
+                LoggedUser = await _model.SignIn();
+            }
+            catch (Exception)
+            {
+                LoggedUser = "";
+            }
             // Raised after every sign-in attempt, so the dialog closes whatever the result.
             CloseWindow?.Invoke(this, EventArgs.Empty);
         }
