@@ -43,7 +43,8 @@ namespace SolbeRex.Dialogs.WaitDialogForCloudUpload.Model
                     // queue [A, B] plus C becomes [A, C], and [A] plus C also becomes [A, C].
                     if (count > 1)
                     {
-                        DataForFileToUpload currentUpload = FilesToUpload.Peek();
+                        DataForFileToUpload currentUpload = FilesToUpload.Dequeue();
+                        DeleteTempFiles(FilesToUpload);
                         FilesToUpload.Clear();
                         FilesToUpload.Enqueue(currentUpload);
                     }
@@ -88,9 +89,15 @@ namespace SolbeRex.Dialogs.WaitDialogForCloudUpload.Model
                         projectID = CurrentUpload.ProjectID;
                         originalFileName = CurrentUpload.OriginalPath;
                     }
-                    uploadSucceed = await CloudManager.UploadFile(fileToUpload, projectID, originalFileName);
-                    // Runs once UploadFile returns, whether the upload succeeded or not.
-                    File.Delete(fileToUpload);
+                    try
+                    {
+                        uploadSucceed = await CloudManager.UploadFile(fileToUpload, projectID, originalFileName);
+                    }
+                    finally
+                    {
+                        // Runs once UploadFile returns, whether the upload succeeded or not.
+                        File.Delete(fileToUpload);
+                    }
                     lock (FilesToUpload)
                     {
                         if (uploadSucceed)
@@ -104,6 +111,7 @@ namespace SolbeRex.Dialogs.WaitDialogForCloudUpload.Model
                         else
                         {
                             // One failed upload discards every pending entry.
+                            DeleteTempFiles(FilesToUpload);
                             FilesToUpload.Clear();
                             return false;
                         }
@@ -115,7 +123,26 @@ namespace SolbeRex.Dialogs.WaitDialogForCloudUpload.Model
             {
                 // Any exception gives false, including Peek on a queue that was emptied by
                 // CancelToken.
+                lock (FilesToUpload)
+                {
+                    DeleteTempFiles(FilesToUpload);
+                    FilesToUpload.Clear();
+                }
                 return false;
+            }
+        }
+
+        private static void DeleteTempFiles(IEnumerable<DataForFileToUpload> entries)
+        {
+            foreach (DataForFileToUpload entry in entries)
+            {
+                try
+                {
+                    File.Delete(entry.TmpFilePath);
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -130,7 +157,11 @@ namespace SolbeRex.Dialogs.WaitDialogForCloudUpload.Model
         /// </summary>
         internal void CancelToken()
         {
-            FilesToUpload.Clear();
+            lock (FilesToUpload)
+            {
+                DeleteTempFiles(FilesToUpload);
+                FilesToUpload.Clear();
+            }
             CloudManager.Cancellation.Cancel();
             CloudManager.Cancellation.Dispose();
         }
