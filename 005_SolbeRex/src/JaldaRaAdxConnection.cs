@@ -1,6 +1,6 @@
 /*
  * Helpers for moving text across the native boundary: kernel32 imports for module and export
- * lookup, a UTF-8 encoder for outgoing strings and a reader for incoming string pointers.
+ * lookup, an ANSI encoder for outgoing strings and a reader for incoming string pointers.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -23,7 +23,7 @@ namespace SolbeRex
 
         public static byte[] ToJaldaRa(string s)
         {
-            return System.Text.Encoding.UTF8.GetBytes(s);
+            return System.Text.Encoding.Default.GetBytes(s);
         }
 
         /// <summary>
