@@ -387,7 +387,7 @@ namespace SolbeRex.Model
 		public bool ReadColorTablesFromXML(string xmlLocation) 
 		{
 			XmlSerializer ser = new XmlSerializer(typeof(ColorTables));
-			using (FileStream filestream = new FileStream(xmlLocation, FileMode.Open))
+			using (FileStream filestream = new FileStream(xmlLocation, FileMode.Open, FileAccess.Read))
 				ColorTableList = (ColorTables)ser.Deserialize(filestream);
 
 			if (ColorTableList.IsEmpty())
@@ -397,6 +397,7 @@ namespace SolbeRex.Model
 					ColorTable defaultPalette = new ColorTable
 					{
 						Name = "JaldaRa.XP",
+						Colors = new List<CALColor>(),
 						Index = 0,
 						Type = TableType.CTT_Palette
 					};
@@ -414,6 +415,7 @@ namespace SolbeRex.Model
 					ColorTable defaultRgb = new ColorTable
 					{
 						Name = "Custom",
+						Colors = new List<CALColor>(),
 						Index = 0,
 						Type = TableType.CTT_RGB
 					};
