@@ -23,6 +23,7 @@ namespace ZalteRo
 
         public static bool DeepLTranslate(string text, string targetLang, bool bFree, string apiKey, out string apiResponse)
         {
+            System.Threading.Monitor.Enter(bSDD_API.SecurityProtocolLock);
             var oldSecurityProtocol = System.Net.ServicePointManager.SecurityProtocol;
 
             try
@@ -58,6 +59,7 @@ namespace ZalteRo
             finally
             {
                 System.Net.ServicePointManager.SecurityProtocol = oldSecurityProtocol;
+                System.Threading.Monitor.Exit(bSDD_API.SecurityProtocolLock);
             }
         }
     }

@@ -31,6 +31,7 @@ namespace ZalteRo
         /// One client instance is reused for every request from this class.
         /// </summary>
         static HttpClient _httpClient = new HttpClient();
+        internal static readonly object SecurityProtocolLock = new object();
         static PublicClientApplicationOptions config = new PublicClientApplicationOptions
         {
             TenantId = "YOUR_TENANT_ID",
@@ -49,6 +50,7 @@ namespace ZalteRo
         /// </summary>
         static bool GetRequest(string reluri, out string apiResponse)
         {
+            System.Threading.Monitor.Enter(SecurityProtocolLock);
             var oldSecurityProtocol = System.Net.ServicePointManager.SecurityProtocol;
 
             try
@@ -91,6 +93,7 @@ namespace ZalteRo
             finally
             {
                 System.Net.ServicePointManager.SecurityProtocol = oldSecurityProtocol;
+                System.Threading.Monitor.Exit(SecurityProtocolLock);
             }
         }
 
@@ -130,6 +133,10 @@ namespace ZalteRo
                 r += "?IncludeTestDictionaries=true";
             if (!String.IsNullOrEmpty(uri))
                 AppendParam(ref r, "Uri", WebUtility.UrlEncode(uri));
+            if (offset > -1)
+                AppendParam(ref r, "Offset", WebUtility.UrlEncode(offset.ToString()));
+            if (limit > -1)
+                AppendParam(ref r, "Limit", WebUtility.UrlEncode(limit.ToString()));
 
             // Make request
             bool success = GetRequest(r, out apiResponse);
