@@ -79,7 +79,8 @@ namespace ACCModule
             try { ctx = await listener.GetContextAsync().WaitAsync(_cts.Token); }
             catch (OperationCanceledException) { listener.Stop(); throw; }
 
-            string code = ctx.Request.QueryString["code"] ?? throw new Exception("No code returned.");
+            string code = ctx.Request.QueryString["code"];
+            if (code == null) { ctx.Response.Close(); listener.Stop(); throw new Exception("No code returned."); }
 
             await WriteResponse(ctx.Response);
             listener.Stop();
@@ -371,6 +372,10 @@ namespace ACCModule
                                 fileName: fileName,
                                 storageResponse: storageResponse,
                                 itemId: itemId);
+                    }
+                    else
+                    {
+                        throw;
                     }
 
 
@@ -740,7 +745,7 @@ namespace ACCModule
             var req = new HttpRequestMessage(HttpMethod.Get,$"{ApiBase}/construction/admin/v1/projects/{projectId}/users/{UserId}");
             req.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            var http = new HttpClient();
+            using var http = new HttpClient();
             using var res = await http.SendAsync(req);
             res.EnsureSuccessStatusCode();
 
