@@ -96,7 +96,7 @@ namespace RenbeRen.LoginPlugin
             var ownerWindowHandle = IntPtr.Zero;
             lock (_cefWindows)
             {
-                var activeCefWindow = _cefWindows
+                var activeCefWindow = _cefWindowOrder
                     .OfType<CustomizablePopupWindow>()
                     .LastOrDefault(w => w.IsVisible);
 
@@ -244,6 +244,8 @@ namespace RenbeRen.LoginPlugin
 
         // Track created CEF windows
         private readonly System.Collections.Generic.HashSet<Window> _cefWindows = new System.Collections.Generic.HashSet<Window>();
+        // Registration order of CEF windows (oldest first), guarded by the _cefWindows lock
+        private readonly System.Collections.Generic.List<Window> _cefWindowOrder = new System.Collections.Generic.List<Window>();
 
         // Store JaldaRa window handle for re-enabling
         private IntPtr _jaldaraWindowHandleForDisable = IntPtr.Zero;
@@ -320,7 +322,7 @@ namespace RenbeRen.LoginPlugin
                     lock (_cefWindows)
                     {
                         // Prefer the most recently active visible shared CustomizablePopupWindow / FileListWindow
-                        var popup = _cefWindows
+                        var popup = _cefWindowOrder
                             .OfType<CustomizablePopupWindow>()
                             .LastOrDefault(w => w.IsVisible);
                         if (popup != null)
@@ -329,7 +331,7 @@ namespace RenbeRen.LoginPlugin
                             return;
                         }
 
-                        var login = _cefWindows
+                        var login = _cefWindowOrder
                             .OfType<WebLoginWindow>()
                             .LastOrDefault(w => w.IsVisible);
                         login?.SendToWeb("load-gray-env", new { value = _grayEnvEnabled });
@@ -665,7 +667,7 @@ namespace RenbeRen.LoginPlugin
                 {
                     lock (_cefWindows)
                     {
-                        var activePopup = _cefWindows
+                        var activePopup = _cefWindowOrder
                             .OfType<Window>()
                             .LastOrDefault(w => w.IsVisible && w != window);
                         if (activePopup != null)
@@ -951,6 +953,8 @@ namespace RenbeRen.LoginPlugin
             lock (_cefWindows)
             {
                 _cefWindows.Add(window);
+                _cefWindowOrder.Remove(window);
+                _cefWindowOrder.Add(window);
                 _loggingService.LogInfo($"[LoginPluginManager] CEF window registered: {window.GetType().Name}");
                 window.Closed += OnCefWindowClosed;
             }
@@ -966,6 +970,7 @@ namespace RenbeRen.LoginPlugin
             {
                 window.Closed -= OnCefWindowClosed;
                 _cefWindows.Remove(window);
+                _cefWindowOrder.Remove(window);
                 _loggingService.LogInfo($"[LoginPluginManager] CEF window unregistered: {window.GetType().Name}");
             }
         }
@@ -1004,6 +1009,7 @@ namespace RenbeRen.LoginPlugin
                 }
 
                 _cefWindows.RemoveWhere(w => !w.IsVisible);
+                _cefWindowOrder.RemoveAll(w => !_cefWindows.Contains(w));
                 _loggingService.LogInfo($"[LoginPluginManager] Other CEF windows closed, remaining windows count: {_cefWindows.Count}");
             }
         }
@@ -1041,6 +1047,7 @@ namespace RenbeRen.LoginPlugin
                 }
 
                 _cefWindows.Clear();
+                _cefWindowOrder.Clear();
                 _loggingService.LogInfo("[LoginPluginManager] All CEF windows closed");
             }
         }
@@ -1057,7 +1064,7 @@ namespace RenbeRen.LoginPlugin
                 if (_cefWindows.Count == 0) return;
 
                 // Close the most recently opened window
-                Window windowToClose = _cefWindows.LastOrDefault();
+                Window windowToClose = _cefWindowOrder.LastOrDefault();
                 if (windowToClose != null && windowToClose.IsVisible)
                 {
                     try
@@ -1066,6 +1073,7 @@ namespace RenbeRen.LoginPlugin
                         _loggingService.LogInfo($"[LoginPluginManager] Closing CEF window: {windowToClose.GetType().Name}");
                         windowToClose.Close();
                         _cefWindows.Remove(windowToClose);
+                        _cefWindowOrder.Remove(windowToClose);
                         _loggingService.LogInfo("[LoginPluginManager] CEF window closed");
                     }
                     catch (Exception ex)
@@ -1667,6 +1675,7 @@ namespace RenbeRen.LoginPlugin
             if (!_disposed)
             {
                 _sessionManager.Dispose();
+                _embedIoProxyService?.Dispose();
                 if (_authService is IDisposable disposableAuth)
                 {
                     disposableAuth.Dispose();
