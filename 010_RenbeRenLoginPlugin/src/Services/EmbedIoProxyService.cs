@@ -98,7 +98,12 @@ namespace RenbeRen.LoginPlugin.Services
                 this._server = this.CreateWebServer();
                 RenbeRen.LoginPlugin.Config.AuthConfig.localHttpServerPort = _port;
 
-                await _server.RunAsync();
+                var run = _server.RunAsync();
+                if (run.IsFaulted)
+                    await run;
+                _ = run.ContinueWith(
+                    t => this.Log($"启动失败: {t.Exception?.GetBaseException().Message}"),
+                    TaskContinuationOptions.OnlyOnFaulted);
 
                 this.Log("HTTP 服务启动成功！");
                 this.Log($"本地访问: http://127.0.0.1:{_port}");
