@@ -76,15 +76,15 @@ namespace RenbeRen.LoginPlugin.Services
                     return result;
                 }
 
-                var files = Directory.EnumerateFiles(scanRootPath, "*.*", SearchOption.TopDirectoryOnly);
-                var totalFiles = 0;
+                var files = Directory.EnumerateFiles(scanRootPath, "*.*", SearchOption.TopDirectoryOnly)
+                    .Where(f => SupportedExtensions.Contains(Path.GetExtension(f)))
+                    .ToList();
+                var totalFiles = files.Count;
                 var processedFiles = 0;
 
                 foreach (var filePath in files)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-
-                    totalFiles++;
 
                     try
                     {
