@@ -148,7 +148,12 @@ namespace RenbeRen.LoginPlugin.Services
             _loggingService.LogError($"[FileWatcher] Watcher error: {ex.Message}", ex);
             if (!string.IsNullOrEmpty(_currentWatchPath))
             {
-                System.Threading.Tasks.Task.Delay(1000).ContinueWith(_ => StartWatching(_currentWatchPath));
+                System.Threading.Tasks.Task.Delay(1000).ContinueWith(_ =>
+                {
+                    var path = _currentWatchPath;
+                    StopWatching();
+                    StartWatching(path);
+                });
             }
         }
 
