@@ -93,7 +93,7 @@ namespace RenbeRen.LoginPlugin.Services
                         var fileInfo = new FileInfo(logFilePath);
                         if (fileInfo.Length > 100 * 1024 * 1024)
                         {
-                            logFilePath = GetNewLogFilePath();
+                            File.Move(logFilePath, GetNewLogFilePath());
                         }
                     }
 
