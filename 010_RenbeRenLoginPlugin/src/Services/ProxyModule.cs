@@ -275,7 +275,7 @@ namespace RenbeRen.LoginPlugin.Services
         private async Task CopyRequestBody(IHttpContext context, HttpRequestMessage request)
         {
             if (context.Request.HasEntityBody && 
-                context.Request.ContentLength64 > 0 && 
+                context.Request.ContentLength64 != 0 && 
                 context.Request.HttpMethod != "GET" && 
                 context.Request.HttpMethod != "HEAD")
             {
@@ -304,6 +304,7 @@ namespace RenbeRen.LoginPlugin.Services
                 catch (Exception ex)
                 {
                     Console.WriteLine($"[WARN] 复制请求体失败: {ex.Message}");
+                    throw;
                 }
             }
         }
@@ -333,11 +334,29 @@ namespace RenbeRen.LoginPlugin.Services
             }
 
             // 添加CORS头
-            context.Response.Headers.Add("Access-Control-Allow-Origin", "*");
+            if (context.Response.Headers["Access-Control-Allow-Origin"] == null)
+                context.Response.Headers.Add("Access-Control-Allow-Origin", "*");
 
             // 复制响应体
             if (proxyResponse.Content != null)
             {
+                foreach (var header in proxyResponse.Content.Headers)
+                {
+                    if (!ShouldSkipResponseHeader(header.Key) &&
+                        !string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase) &&
+                        !string.Equals(header.Key, "Content-Length", StringComparison.OrdinalIgnoreCase))
+                    {
+                        try
+                        {
+                            context.Response.Headers.Add(header.Key, string.Join(", ", header.Value));
+                        }
+                        catch
+                        {
+                            // 忽略无法添加的头
+                        }
+                    }
+                }
+
                 // 设置Content-Type（须在写入响应体之前）
                 if (proxyResponse.Content.Headers.ContentType != null)
                 {
