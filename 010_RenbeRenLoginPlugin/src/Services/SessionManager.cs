@@ -236,14 +236,20 @@ namespace RenbeRen.LoginPlugin.Services
         /// </summary>
         public async Task<bool> TryRefreshTokenAsync()
         {
-            if (_currentSession == null || string.IsNullOrEmpty(_currentSession.RefreshToken))
+            var session = _currentSession;
+            if (session == null || string.IsNullOrEmpty(session.RefreshToken))
             {
                 return false;
             }
 
             try
             {
-                var refreshResult = await _authService.RefreshTokenAsync(_currentSession.RefreshToken);
+                var refreshResult = await _authService.RefreshTokenAsync(session.RefreshToken);
+                if (!ReferenceEquals(_currentSession, session))
+                {
+                    // 会话已在刷新期间被替换或清除，不覆盖
+                    return false;
+                }
                 if (refreshResult != null)
                 {
                     // 刷新成功，更新会话
@@ -290,8 +296,9 @@ namespace RenbeRen.LoginPlugin.Services
             else
             {
                 LoggingHelper.LogInfo($"[SessionManager] SwitchCompany: switched to companyId={companyId}, persisting session");
-                await _storageService.SaveSessionAsync(_currentSession);
             }
+
+            await _storageService.SaveSessionAsync(_currentSession);
         }
 
         /// <summary>
