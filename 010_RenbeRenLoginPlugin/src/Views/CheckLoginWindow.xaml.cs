@@ -202,14 +202,15 @@ namespace RenbeRen.LoginPlugin.Views
             try
             {
                 var message = e.Message;
-                LoggingHelper.LogInfo($"[CheckLoginWindow] Received message: {message}");
+                LoggingHelper.LogInfo("[CheckLoginWindow] Received message from page");
 
                 // 解析消息
                 var messageStr = message as string;
                 if (messageStr != null)
                 {
                     var jsonDoc = JsonDocument.Parse(messageStr);
-                    var root = jsonDoc.RootElement;
+                    var root = jsonDoc.RootElement.Clone();
+                    jsonDoc.Dispose();
                     
                     // 提取type字段
                     if (root.TryGetProperty("type", out var typeElement))
