@@ -1220,7 +1220,7 @@ namespace RenbeRen.LoginPlugin.Views
                 {
                     WebBrowser.Address = _config.Url;
                     WebBrowser.Visibility = Visibility.Visible;
-                    LoggingHelper.LogInfo($"[CustomizablePopupWindow] Browser address set: {_config.Url}");
+                    LoggingHelper.LogInfo("[CustomizablePopupWindow] Browser address set");
                 }
             }
             catch (Exception ex)

@@ -266,11 +266,11 @@ namespace RenbeRen.LoginPlugin.Views.Handlers
             {
                 if (_window.IsLoginCompleted())
                 {
-                    LoggingHelper.LogWarning($"[PostMessageHandler] Ignoring message because login is already completed: {data}");
+                    LoggingHelper.LogWarning("[PostMessageHandler] Ignoring message because login is already completed");
                     return;
                 }
 
-                LoggingHelper.LogDebug($"[PostMessageHandler] PostMessage received: {data}");
+                LoggingHelper.LogDebug("[PostMessageHandler] PostMessage received");
                 try
                 {
                     var root = JsonDocument.Parse(data).RootElement;
@@ -341,11 +341,11 @@ namespace RenbeRen.LoginPlugin.Views.Handlers
             
             if (_window.IsLoginCompleted())
             {
-                LoggingHelper.LogWarning($"[PostMessageHandler] Ignoring message because login is already completed: {data}");
+                LoggingHelper.LogWarning("[PostMessageHandler] Ignoring message because login is already completed");
                 return;
             }
 
-            LoggingHelper.LogDebug($"[PostMessageHandler] DispatchLoginMessage: {data}");
+            LoggingHelper.LogDebug("[PostMessageHandler] DispatchLoginMessage");
             try
             {
                 if (root.TryGetProperty("type", out var t))
@@ -975,6 +975,7 @@ namespace RenbeRen.LoginPlugin.Views.Handlers
 
                 if (!string.IsNullOrEmpty(url))
                 {
+                    var logUrl = url;
                     url = ReplaceUrlPlaceholders(url);
 
                     config.Url = url;
@@ -984,7 +985,7 @@ namespace RenbeRen.LoginPlugin.Views.Handlers
                     LoginPluginManager.Instance?.PositionWindowOnJaldaraScreen(popupWindow, false);
                     popupWindow.Show();
 
-                    LoggingHelper.LogInfo($"[PostMessageHandler] Opened popup window - URL: {url}, Title: {config.Title}");
+                    LoggingHelper.LogInfo($"[PostMessageHandler] Opened popup window - URL: {logUrl}, Title: {config.Title}");
                 }
                 else
                 {
