@@ -91,7 +91,7 @@ namespace RenbeRen.LoginPlugin.Views
 
                 if (message is string jsonString)
                 {
-                    var doc = System.Text.Json.JsonDocument.Parse(jsonString);
+                    using var doc = System.Text.Json.JsonDocument.Parse(jsonString);
                     var root = doc.RootElement;
 
                     if (root.TryGetProperty("type", out var type) &&
