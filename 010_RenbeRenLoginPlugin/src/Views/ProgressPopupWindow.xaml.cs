@@ -28,6 +28,7 @@ namespace RenbeRen.LoginPlugin.Views
         private ChromiumWebBrowser? _webBrowser;
         private bool _isBrowserLoaded = false;
         private ProgressData? _pendingData;
+        private readonly object _pendingLock = new object();
         private ProgressData? _lastData;
         private IntPtr _ownerWindowHandle = IntPtr.Zero;
         private System.Windows.Threading.DispatcherTimer? _ownerStateMonitor;
@@ -216,12 +217,17 @@ namespace RenbeRen.LoginPlugin.Views
             {
                 if (!args.IsLoading)
                 {
-                    _isBrowserLoaded = true;
-                    // Apply pending data if any
-                    if (_pendingData != null)
+                    ProgressData? pending;
+                    lock (_pendingLock)
                     {
-                        UpdateProgress(_pendingData);
+                        _isBrowserLoaded = true;
+                        pending = _pendingData;
                         _pendingData = null;
+                    }
+                    // Apply pending data if any
+                    if (pending != null)
+                    {
+                        UpdateProgress(pending);
                     }
                 }
             };
@@ -439,10 +445,13 @@ namespace RenbeRen.LoginPlugin.Views
                 MinimizeButton.IsEnabled = hasSyncingFiles;
             });
 
-            if (!_isBrowserLoaded)
+            lock (_pendingLock)
             {
-                _pendingData = data;
-                return;
+                if (!_isBrowserLoaded)
+                {
+                    _pendingData = data;
+                    return;
+                }
             }
 
             if (!string.IsNullOrWhiteSpace(data?.title))
@@ -516,6 +525,7 @@ namespace RenbeRen.LoginPlugin.Views
 
         public void ShowAtScreenPosition(Point screenPoint)
         {
+            new System.Windows.Interop.WindowInteropHelper(this).EnsureHandle();
             System.Windows.Media.Matrix? transform =
                 System.Windows.PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice;
 
@@ -590,6 +600,13 @@ namespace RenbeRen.LoginPlugin.Views
                     var ownerScreen = Forms.Screen.FromHandle(ownerHandle);
                     workingAreaTopLeft = new Point(ownerScreen.WorkingArea.Left, ownerScreen.WorkingArea.Top);
                     workingAreaBottomRight = new Point(ownerScreen.WorkingArea.Right, ownerScreen.WorkingArea.Bottom);
+
+                    var ownerTransform = System.Windows.PresentationSource.FromVisual(owner)?.CompositionTarget?.TransformFromDevice;
+                    if (ownerTransform != null)
+                    {
+                        workingAreaTopLeft = ownerTransform.Value.Transform(workingAreaTopLeft);
+                        workingAreaBottomRight = ownerTransform.Value.Transform(workingAreaBottomRight);
+                    }
                 }
             }
             catch
