@@ -402,6 +402,8 @@ namespace RenbeRen.LoginPlugin.Views
                 WebBrowser.RequestHandler = _requestHandler;
                 LoggingHelper.LogInfo("[WebLoginWindow] RequestHandler set");
                 
+                _lifeSpanHandler.OpenTabsInExternevmeRa = this.OpenTabsInExternevmeRa;
+                _lifeSpanHandler.DefaultPopupConfig = this.DefaultPopupConfiguration;
                 WebBrowser.LifeSpanHandler = _lifeSpanHandler;
                 LoggingHelper.LogInfo("[WebLoginWindow] LifeSpanHandler set");
 
@@ -872,8 +874,8 @@ namespace RenbeRen.LoginPlugin.Views
 
                         // 发送内容高度信息到 C#
                         try {
-                            if (typeof cefsharp !== 'undefined' && typeof cefsharp.PostMessage === 'function') {
-                                cefsharp.PostMessage('contentHeight:' + height);
+                            if (typeof CefSharp !== 'undefined' && typeof CefSharp.PostMessage === 'function') {
+                                CefSharp.PostMessage('contentHeight:' + height);
                             }
                         } catch (e) {
                             console && console.error && console.error('send contentHeight failed', e);
@@ -963,7 +965,7 @@ namespace RenbeRen.LoginPlugin.Views
 
             _isErrorState = true;
             LoadingOverlay.Visibility = Visibility.Collapsed;
-            WebBrowser.Visibility = Visibility.Collapsed;
+            if (_webBrowser != null) _webBrowser.Visibility = Visibility.Collapsed;
             ErrorOverlay.Visibility = Visibility.Visible;
             ErrorMessage.Text = message;
         }
@@ -982,7 +984,7 @@ namespace RenbeRen.LoginPlugin.Views
 
             // 重新加载
             var loginUrl = BuildLoginUrl();
-            WebBrowser.Address = loginUrl;
+            _webBrowser?.Load(loginUrl);
         }
 
         /// <summary>
