@@ -28,10 +28,12 @@ namespace ALDOTNet2Dll
             int _top = SystemInformation.VirtualScreen.Top;
             int _width = SystemInformation.VirtualScreen.Width;
             int _height = SystemInformation.VirtualScreen.Height;
-            Bitmap _screenBMP = new Bitmap(_width, _height);
-            Graphics _Gfx = Graphics.FromImage(_screenBMP);
-            _Gfx.CopyFromScreen(_left, _top, 0, 0, _screenBMP.Size);
-            _screenBMP.Save(pathForSaving);
+            using (Bitmap _screenBMP = new Bitmap(_width, _height))
+            using (Graphics _Gfx = Graphics.FromImage(_screenBMP))
+            {
+                _Gfx.CopyFromScreen(_left, _top, 0, 0, _screenBMP.Size);
+                _screenBMP.Save(pathForSaving);
+            }
         }
     }
 }
