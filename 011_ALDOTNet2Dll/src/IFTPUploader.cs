@@ -38,14 +38,19 @@ namespace ALDOTNet2Dll
             JaldaraXP.JaldaRaModule = CommonUtils.Interop.GetModuleHandle(null);
             var form = new FTPUploader.ProgressForm(file, serverAddr, username, passw, false, true);
             // ShowDialog blocks until the window closes, so the flag is read after it ends; Show
-            // returns at once, so the flag is read while the window is still open.
+            // returns at once, so messages are pumped until the window closes before the flag is read.
             if (modal)
             {
                 form.ShowDialog();
+                form.Dispose();
             }
             else
             {
                 form.Show();
+                while (form.Visible)
+                {
+                    Application.DoEvents();
+                }
             }
             if (form.TransferSuccessful)
             {
@@ -74,10 +79,15 @@ namespace ALDOTNet2Dll
             if (modal)
             {
                 form.ShowDialog();
+                form.Dispose();
             }
             else
             {
                 form.Show();
+                while (form.Visible)
+                {
+                    Application.DoEvents();
+                }
             }
             if (form.TransferSuccessful)
             {
@@ -103,10 +113,15 @@ namespace ALDOTNet2Dll
             if (modal)
             {
                 form.ShowDialog();
+                form.Dispose();
             }
             else
             {
                 form.Show();
+                while (form.Visible)
+                {
+                    Application.DoEvents();
+                }
             }
             if (form.TransferSuccessful)
             {
