@@ -56,9 +56,11 @@ namespace ALDOTNet2Dll
             url += "files";
             // ShowDialog blocks until FormForAwait closes, so GetResult is read only after the
             // upload window has finished.
-            FormForAwait form = new FormForAwait(url, filePath, token);
-            form.ShowDialog();
-            return form.GetResult();
+            using (FormForAwait form = new FormForAwait(url, filePath, token))
+            {
+                form.ShowDialog();
+                return form.GetResult();
+            }
         }
 
         public string ProcessFile(string url, string fileID, string token)
@@ -123,9 +125,11 @@ namespace ALDOTNet2Dll
         public string UploadFile(string url, string filePath, string token)
         {
             url += "files";
-            FormForAwait form = new FormForAwait(url, filePath, token);
-            form.ShowDialog();
-            return form.GetResult();
+            using (FormForAwait form = new FormForAwait(url, filePath, token))
+            {
+                form.ShowDialog();
+                return form.GetResult();
+            }
         }
 
         public string ProcessFile(string url, string fileID, string token)
