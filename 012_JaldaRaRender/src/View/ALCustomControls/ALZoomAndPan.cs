@@ -131,6 +131,10 @@ namespace JaldaRaRender.View.ALCustomControls
 
                 // Handlers sit on the border, so wheel and drag also work over empty margins
                 // around the image.
+                this.MouseMove -= HandleMouseMoveEvent;
+                this.MouseWheel -= HandleMouseWheelEvent;
+                this.MouseDown -= HandleMouseButtonDownEvent;
+                this.MouseUp -= HandleMouseButtonUpEvent;
                 this.MouseMove += HandleMouseMoveEvent;
                 this.MouseWheel += HandleMouseWheelEvent;
                 this.MouseDown += HandleMouseButtonDownEvent;
