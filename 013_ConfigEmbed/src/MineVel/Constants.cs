@@ -27,13 +27,13 @@ namespace MineVel
 
             // P_w = (saturation vapor pressure (Pa) x % RH), Magnus formula per
             // http://en.wikipedia.org/wiki/Vapour_pressure_of_water
-            double p_w_in = RH_in * 610.78 * Math.Pow(10, (7.5 * T_in) / (T_in + 237.3));
-            double p_w_out = RH_out * 610.78 * Math.Pow(10, (7.5 * T_out) / (T_out + 237.3));
+            double p_w_in = (RH_in / 100.0) * 610.78 * Math.Pow(10, (7.5 * T_in) / (T_in + 237.3));
+            double p_w_out = (RH_out / 100.0) * 610.78 * Math.Pow(10, (7.5 * T_out) / (T_out + 237.3));
             double T_K_in = T_in + 273.15;  // convert to Kelvin
             double T_K_out = T_out + 273.15;  // convert to Kelvin
 
-            double dry_air_density_in = (p_in / (r_air * T_K_in) + p_w_in / (r_h2o * T_K_in));  // kg/m^3
-            double dry_air_density_out = (p_out / (r_air * T_K_out) + p_w_out / (r_h2o * T_K_out));  // kg/m^3
+            double dry_air_density_in = ((p_in - p_w_in) / (r_air * T_K_in) + p_w_in / (r_h2o * T_K_in));  // kg/m^3
+            double dry_air_density_out = ((p_out - p_w_out) / (r_air * T_K_out) + p_w_out / (r_h2o * T_K_out));  // kg/m^3
 
             // Add density change due to change in pressure, attributable to change in elevation
             dry_air_density_in *= Math.Exp((-1 * h) / 10400);
