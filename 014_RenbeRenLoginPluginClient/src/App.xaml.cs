@@ -327,7 +327,7 @@ namespace RenbeRen.LoginPlugin.Client
             {
                 string lowerArg = arg.ToLower();
                 // 支持的退出命令参数
-                if (lowerArg == "--shutdown" || lowerArg == "-s" ||
+                if (lowerArg == "--shutdown" ||
                     lowerArg == "--stop" || lowerArg == "--exit")
                 {
                     return true;
@@ -727,9 +727,6 @@ namespace RenbeRen.LoginPlugin.Client
 
 
                 // 大幅简化其他设置
-                settings.CefCommandLineArgs.Add("allow-running-insecure-content");
-                settings.CefCommandLineArgs.Add("disable-web-security");
-
                 // 完全禁用沙箱，避免权限问题
                 settings.CefCommandLineArgs.Add("no-sandbox");
                 settings.CefCommandLineArgs.Add("disable-dev-shm-usage");
