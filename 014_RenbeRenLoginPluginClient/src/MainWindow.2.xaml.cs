@@ -181,14 +181,16 @@ namespace RenbeRen.LoginPlugin.Client
         {
             lock (_jaldaraMonitorLock)
             {
-                if (_jaldaraMonitorTask != null && !_jaldaraMonitorTask.IsCompleted)
+                if (_jaldaraMonitorTask != null && !_jaldaraMonitorTask.IsCompleted
+                    && _jaldaraMonitorCts != null && !_jaldaraMonitorCts.IsCancellationRequested)
                 {
                     _loggingService.LogInfo("[MainWindow] JaldaRa window monitor already running, skipping restart");
                     return;
                 }
 
-                _jaldaraMonitorCts = new CancellationTokenSource();
-                _jaldaraMonitorTask = Task.Run(() => MonitorJaldaraWindowAsync(_jaldaraMonitorCts.Token));
+                var cts = new CancellationTokenSource();
+                _jaldaraMonitorCts = cts;
+                _jaldaraMonitorTask = Task.Run(() => MonitorJaldaraWindowAsync(cts.Token));
                 _loggingService.LogInfo("[MainWindow] JaldaRa window monitor started");
             }
         }
@@ -271,9 +273,12 @@ namespace RenbeRen.LoginPlugin.Client
             {
                 lock (_jaldaraMonitorLock)
                 {
-                    _jaldaraMonitorTask = null;
-                    _jaldaraMonitorCts?.Dispose();
-                    _jaldaraMonitorCts = null;
+                    if (_jaldaraMonitorCts != null && _jaldaraMonitorCts.Token == cancellationToken)
+                    {
+                        _jaldaraMonitorTask = null;
+                        _jaldaraMonitorCts.Dispose();
+                        _jaldaraMonitorCts = null;
+                    }
                 }
                 _loggingService.LogInfo("[MainWindow] JaldaRa window monitor stopped");
             }
@@ -810,8 +815,8 @@ namespace RenbeRen.LoginPlugin.Client
                 if (message.StartsWith("{"))
                 {
                     // JSON 格式，解析并处理
-                    var json = System.Text.Json.JsonDocument.Parse(message);
-                    var root = json.RootElement;
+                    using var json = System.Text.Json.JsonDocument.Parse(message);
+                    var root = json.RootElement.Clone();
                     
                     if (root.TryGetProperty("type", out var typeElement))
                     {
