@@ -512,6 +512,10 @@ namespace RenbeRen.LoginPlugin.Client
                     _loggingService.LogInfo($"[FileHandler] .pro file detected, sending to JaldaRa: {localPath}");
                     SendOpenFileMessageToJaldara(localPath ?? string.Empty);
                 }
+                else if (IsExecutableExtension(extension))
+                {
+                    _loggingService.LogWarning($"[FileHandler] Executable file type not opened with Windows: {localPath}");
+                }
                 else
                 {
                     _loggingService.LogInfo($"[FileHandler] Non-.pro file detected, opening with Windows: {localPath}");
@@ -553,6 +557,19 @@ namespace RenbeRen.LoginPlugin.Client
             {
                 _loggingService.LogError($"[FileHandler] OpenFileWithWindows error: {ex.Message}", ex);
             }
+        }
+
+        private static bool IsExecutableExtension(string? extension)
+        {
+            var executableExtensions = new[]
+            {
+                ".exe", ".com", ".bat", ".cmd", ".scr", ".pif", ".msi", ".msp", ".msc", ".cpl",
+                ".ps1", ".psm1", ".vbs", ".vbe", ".js", ".jse", ".wsf", ".wsh", ".hta", ".jar",
+                ".lnk", ".url", ".reg", ".scf", ".inf", ".application", ".appref-ms", ".gadget",
+                ".settingcontent-ms", ".library-ms"
+            };
+            return !string.IsNullOrEmpty(extension)
+                && executableExtensions.Contains(extension!.Trim().TrimEnd('.', ' '), StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>
