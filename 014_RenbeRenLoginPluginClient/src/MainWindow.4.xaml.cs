@@ -478,7 +478,7 @@ namespace RenbeRen.LoginPlugin.Client
             try
             {
                 // 尝试解析 JSON 格式: {"lang": "Eng"} 或 {"language": "Eng"}
-                var doc = JsonDocument.Parse(payload);
+                using var doc = JsonDocument.Parse(payload);
                 string langCode = null;
 
                 if (doc.RootElement.TryGetProperty("lang", out var langElem))
