@@ -83,6 +83,8 @@ namespace RenbeRen.LoginPlugin.Client
             });
         }
 
+        private bool _isSwitchingPopups;
+
         public static MainWindow MessageCenter { get; private set; }
 
         private void OnPopupMessageReceived(CustomizablePopupWindow sender, WindowMessage message)
@@ -170,18 +172,21 @@ namespace RenbeRen.LoginPlugin.Client
         {
             try
             {
-                foreach (var p in _openedPopups.ToArray())
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    try
+                    foreach (var p in _openedPopups.ToArray())
                     {
-                        if (p.IsVisible)
-                            p.Close();
+                        try
+                        {
+                            if (p.IsVisible)
+                                p.Close();
+                        }
+                        catch (Exception ex)
+                        {
+                            _loggingService.LogInfo($"[MainWindow] Failed to close popup: {ex.Message}");
+                        }
                     }
-                    catch (Exception ex)
-                    {
-                        _loggingService.LogInfo($"[MainWindow] Failed to close popup: {ex.Message}");
-                    }
-                }
+                });
             }
             catch (Exception ex)
             {
@@ -206,30 +211,27 @@ namespace RenbeRen.LoginPlugin.Client
 
         private void CleanupResources()
         {
-            Task.Run(async () =>
+            try
             {
-                try
+                if (Cef.IsInitialized == true)
                 {
-                    if (Cef.IsInitialized == true)
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
-                        Application.Current.Dispatcher.Invoke(() =>
+                        try
                         {
-                            try
-                            {
-                                Cef.Shutdown();
-                            }
-                            catch (Exception cefEx)
-                            {
-                                _loggingService.LogInfo($"[MainWindow] Cef.Shutdown error: {cefEx.Message}");
-                            }
-                        });
-                    }
+                            Cef.Shutdown();
+                        }
+                        catch (Exception cefEx)
+                        {
+                            _loggingService.LogInfo($"[MainWindow] Cef.Shutdown error: {cefEx.Message}");
+                        }
+                    });
                 }
-                catch (Exception ex)
-                {
-                    _loggingService.LogInfo($"[MainWindow] Cleanup error: {ex.Message}");
-                }
-            });
+            }
+            catch (Exception ex)
+            {
+                _loggingService.LogInfo($"[MainWindow] Cleanup error: {ex.Message}");
+            }
         }
 
         private void ShutdownApplication()
@@ -627,7 +629,8 @@ namespace RenbeRen.LoginPlugin.Client
                     {
                         window.Closed += (sender, args) =>
                         {
-                            RequestShutdown();
+                            if (!_isSwitchingPopups)
+                                RequestShutdown();
                         };
                     }
                     window.Closed += (s, e) =>
@@ -697,7 +700,8 @@ namespace RenbeRen.LoginPlugin.Client
                     {
                         window.Closed += (sender, args) =>
                         {
-                            RequestShutdown();
+                            if (!_isSwitchingPopups)
+                                RequestShutdown();
                         };
                     }
                     window.Closed += (s, e) =>
@@ -754,7 +758,8 @@ namespace RenbeRen.LoginPlugin.Client
                     {
                         window.Closed += (sender, args) =>
                         {
-                            RequestShutdown();
+                            if (!_isSwitchingPopups)
+                                RequestShutdown();
                         };
                     }
                     window.Closed += (s, e) =>
@@ -855,6 +860,7 @@ namespace RenbeRen.LoginPlugin.Client
 
         private void CloseAllPopupWindows()
         {
+            _isSwitchingPopups = true;
             try
             {
                 if (_fileListWindow != null)
@@ -876,6 +882,10 @@ namespace RenbeRen.LoginPlugin.Client
             catch (Exception ex)
             {
                 _loggingService.LogInfo($"[MainWindow] CloseAllPopupWindows error: {ex.Message}");
+            }
+            finally
+            {
+                _isSwitchingPopups = false;
             }
         }
 
