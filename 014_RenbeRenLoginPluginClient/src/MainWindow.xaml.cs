@@ -607,7 +607,7 @@ namespace RenbeRen.LoginPlugin.Client
                             }
                             else if (xEl.ValueKind == JsonValueKind.String)
                             {
-                                double.TryParse(xEl.GetString(), out x);
+                                double.TryParse(xEl.GetString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
                             }
                             
                             if (yEl.ValueKind == JsonValueKind.Number)
@@ -616,7 +616,7 @@ namespace RenbeRen.LoginPlugin.Client
                             }
                             else if (yEl.ValueKind == JsonValueKind.String)
                             {
-                                double.TryParse(yEl.GetString(), out y);
+                                double.TryParse(yEl.GetString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
                             }
                             
                             var pos = new Point(x, y);
