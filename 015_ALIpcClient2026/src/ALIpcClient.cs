@@ -137,7 +137,7 @@ namespace ALIpcClient_2026
                 Thread.Yield();
                 Thread.Sleep(100);
             }
-            while (!(_clientProcessedThread.ThreadState != System.Threading.ThreadState.Running && _clientMessagesThread.ThreadState != System.Threading.ThreadState.Running));
+            while (_clientProcessedThread.IsAlive || _clientMessagesThread.IsAlive);
         }
 
         public bool Connect(string role, int timeOut = 50000)
@@ -181,7 +181,7 @@ namespace ALIpcClient_2026
             startInfo.FileName = jaldaraExecutable;
             startInfo.Arguments = commandParameters;
             startInfo.UseShellExecute = false;
-            Process process;
+            Process process = null;
 
             try
             {
@@ -190,6 +190,12 @@ namespace ALIpcClient_2026
             }
             catch (System.ComponentModel.Win32Exception)
             {
+                process?.Dispose();
+                return false;
+            }
+            catch (InvalidOperationException)
+            {
+                process?.Dispose();
                 return false;
             }
 
@@ -204,6 +210,8 @@ namespace ALIpcClient_2026
                     {
                         int indexOfEngineType = commandParameters.IndexOf(checkString, 0);
                         role = commandParameters.Substring(indexOfEngineType + checkString.Length).Trim(new char[] { ' ' });
+                        int endOfRole = role.IndexOf(' ');
+                        if (endOfRole >= 0) role = role.Substring(0, endOfRole);
                     }
                 }
 
@@ -227,6 +235,8 @@ namespace ALIpcClient_2026
                 while (i < 600 && !set_child_wnd_success)
                 {
                     Thread.Sleep(100);
+                    process.Refresh();
+                    hJaldaraWnd = process.MainWindowHandle;
                     parent = WinApiFile.SetParent(hJaldaraWnd, hToWnd);
                     Log.Add("Current parent window handle: " + parent.ToString());
                     ++i;
@@ -235,6 +245,7 @@ namespace ALIpcClient_2026
 
                 if (!set_child_wnd_success)
                 {
+                    process.Dispose();
                     return false;
                 }
 
@@ -242,6 +253,7 @@ namespace ALIpcClient_2026
                 WinApiFile.MoveWindow(hJaldaraWnd, 0, 0, widthToWnd, heightToWnd, true);
             }
 
+            process.Dispose();
             return true;
         }
 
@@ -329,6 +341,7 @@ namespace ALIpcClient_2026
 
                 retVal = commandThread.IsFinished();
                 result = commandThread.Result;
+                if (retVal) _commandThreads.Remove(id);
             }
 
             _mtxCommandThreads.ReleaseMutex();
@@ -397,6 +410,14 @@ namespace ALIpcClient_2026
             utf8String incomingString;
             success = _channel.SendReceive(newCommand.toStream(), out incomingString);
 
+            ServerCommandResult retVal = new ServerCommandResult(this, commandID, waitForFinish);
+            if (success)
+            {
+                _mtxFinishedServerCommands.WaitOne();
+                _waitingForFinishServerCommands[commandID] = retVal;
+                _mtxFinishedServerCommands.ReleaseMutex();
+            }
+
             _mtxChannel.ReleaseMutex();
 
             if (!success)
@@ -410,12 +431,7 @@ namespace ALIpcClient_2026
 
             if (success)
             {
-                ServerCommandResult retVal = new ServerCommandResult(this, commandID, waitForFinish);
                 result = retVal;
-
-                _mtxFinishedServerCommands.WaitOne();
-                _waitingForFinishServerCommands.Add(commandID, retVal);
-                _mtxFinishedServerCommands.ReleaseMutex();
 
                 if (waitForFinish)
                 {
@@ -456,6 +472,8 @@ namespace ALIpcClient_2026
                         connectionAlive = _channel.Connected;
 
                     } while (!finish && success && connectionAlive);
+
+                    success &= finish || IsServerCommandFinished(commandID);
                 }
             }
             else
@@ -499,6 +517,7 @@ namespace ALIpcClient_2026
             bool success = true;
 
             _mtxFinishedAsyncClientCommands.WaitOne();
+            List<string> sentCommands = new List<string>();
 
             foreach (KeyValuePair<string, IClientCommandResult> pair in _finishedAsyncClientCommands)
             {
@@ -523,9 +542,10 @@ namespace ALIpcClient_2026
                 }
 
                 success &= ok;
+                if (ok) sentCommands.Add(pair.Key);
             }
 
-            _finishedAsyncClientCommands.Clear();
+            foreach (string sentCommand in sentCommands) _finishedAsyncClientCommands.Remove(sentCommand);
 
             _mtxFinishedAsyncClientCommands.ReleaseMutex();
 
