@@ -134,8 +134,8 @@ namespace ALIpcClient_2024
             {
                 Thread.Yield();
                 Thread.Sleep(100);
-                allThreadsHasStopped = _clientProcessedThread.ThreadState != System.Threading.ThreadState.Running;
-                allThreadsHasStopped &= _clientMessagesThread.ThreadState != System.Threading.ThreadState.Running;
+                allThreadsHasStopped = !_clientProcessedThread.IsAlive;
+                allThreadsHasStopped &= !_clientMessagesThread.IsAlive;
 
             } while (!allThreadsHasStopped);
         }
@@ -174,7 +174,7 @@ namespace ALIpcClient_2024
 
             startInfo.UseShellExecute = false;
             
-            Process process;
+            Process process = null;
             try { 
                 process = Process.Start(startInfo);
                 process.WaitForInputIdle();
@@ -182,6 +182,12 @@ namespace ALIpcClient_2024
             catch (System.ComponentModel.Win32Exception )
             {
                 // Not valid win32 application
+                process?.Dispose();
+                return false;
+            }
+            catch (InvalidOperationException)
+            {
+                process?.Dispose();
                 return false;
             }
             if (initalizeTimeout > 0) { 
@@ -193,7 +199,7 @@ namespace ALIpcClient_2024
                     string strIPC = "-ipc ";
                     if (commandParameters.Contains(strIPC)) {
                         int pos = commandParameters.IndexOf(strIPC, 0);
-                        strRole = commandParameters.Substring(pos + strIPC.Length).Trim(new char[] { ' '});
+                        strRole = commandParameters.Substring(pos + strIPC.Length).Trim(new char[] { ' '}).Split(' ')[0];
                     }
                 }
                 Events.WaitingForJaldaRaInitialize(initalizeTimeout, strRole);
@@ -214,6 +220,8 @@ namespace ALIpcClient_2024
                 while (loopCount < 600 && !result)
                 {
                     Thread.Sleep(100);
+                    process.Refresh();
+                    hJaldaraWnd = process.MainWindowHandle;
                     hParent = WinApiFile.SetParent(hJaldaraWnd, hToWnd);
                     Log.Add("Current parent window handle: " + hParent.ToString());
                     loopCount++;
@@ -222,6 +230,7 @@ namespace ALIpcClient_2024
                 
                 if (!result)
                 {
+                    process.Dispose();
                     return false;
                 }
                 WinApiFile.SetWindowLong(hJaldaraWnd, -16, 0x10000000L);  // WS_VISIBLE
@@ -229,6 +238,7 @@ namespace ALIpcClient_2024
                 WinApiFile.MoveWindow(hJaldaraWnd, 0, 0, widthToWnd, heightToWnd, true);
                 
             }
+            process.Dispose();
             return true;
         }
         public void RegisterIndirectCommandQueue(IntPtr functionPointer)
@@ -286,6 +296,7 @@ namespace ALIpcClient_2024
             CommandThread commandThread = _commandThreads[id];
             bool isFinished = commandThread.IsFinished();
             result = commandThread.Result;
+            if (isFinished) _commandThreads.Remove(id);
             _mtxCommandThreads.ReleaseMutex();
             return isFinished;
         }
@@ -353,6 +364,11 @@ namespace ALIpcClient_2024
             commandToServer.type = waitForFinish ? Command.Type.synchron : Command.Type.asynchron;
             bool isSent = false;
 
+            ServerCommandResult serverResult = new ServerCommandResult(this, strCommandId, waitForFinish);
+            _mtxFinishedServerCommands.WaitOne();
+            _waitingForFinishServerCommands.Add(strCommandId, serverResult);
+            _mtxFinishedServerCommands.ReleaseMutex();
+
             _mtxChannel.WaitOne();
             bool isReceived = _channel.SendReceive(commandToServer.toStream(), out utf8String data);
             _mtxChannel.ReleaseMutex();
@@ -369,12 +385,7 @@ namespace ALIpcClient_2024
 
             if (isSent)
             {
-                ServerCommandResult serverResult = new ServerCommandResult(this, strCommandId, waitForFinish);
                 result = serverResult;
-
-                _mtxFinishedServerCommands.WaitOne();
-                _waitingForFinishServerCommands.Add(strCommandId, serverResult);
-                _mtxFinishedServerCommands.ReleaseMutex();
 
                 if (waitForFinish)
                 {
@@ -410,6 +421,7 @@ namespace ALIpcClient_2024
                         if (isFinished || !isSent || !isConnected)
                             break;
                     }
+                    isSent &= isFinished || IsServerCommandFinished(strCommandId);
                 }
             }
             else
@@ -425,6 +437,7 @@ namespace ALIpcClient_2024
         {
             bool allSentOrNoReturnNecessary = true;
             _mtxFinishedAsyncClientCommands.WaitOne();
+            List<string> sentCommands = new List<string>();
             foreach (KeyValuePair<string, IClientCommandResult> kv in _finishedAsyncClientCommands)
             {
                 Command updateMessage = new Command(kv.Key)
@@ -444,8 +457,11 @@ namespace ALIpcClient_2024
                     isSent &= updateMessage.fromStream(data) && updateMessage.id == kv.Key && updateMessage.isCommunication;
                 }
                 allSentOrNoReturnNecessary &= isSent;
+                if (isSent)
+                    sentCommands.Add(kv.Key);
             }
-            _finishedAsyncClientCommands.Clear();
+            foreach (string sentCommand in sentCommands)
+                _finishedAsyncClientCommands.Remove(sentCommand);
             _mtxFinishedAsyncClientCommands.ReleaseMutex();
             return allSentOrNoReturnNecessary;
         }
@@ -546,7 +562,7 @@ namespace ALIpcClient_2024
             
             _client = client;
         }
-        ~CommandThread() { if( !_finished) this.Terminate(); }
+        ~CommandThread() { if( !_finished && _thread != null) this.Terminate(); }
         #endregion
         #region ALCP_API
         public bool HasStarted() { return _thread != null; }
@@ -661,7 +677,8 @@ namespace ALIpcClient_2024
         }
         public int IndexOf(char c, int offset)
         {
-            return Array.IndexOf(_text.Skip(offset).ToArray(), (byte)c) + offset;
+            int index = Array.IndexOf(_text.Skip(offset).ToArray(), (byte)c);
+            return index < 0 ? -1 : index + offset;
         }
         public utf8String Substring(int offset, int count)
         {
@@ -695,11 +712,11 @@ namespace ALIpcClient_2024
             // Return true if the fields match.
             // Note that the base class is not invoked because it is
             // System.Object, which defines Equals as reference equality.
-            return _text.SequenceEqual(p._text);
+            return (_text ?? new byte[0]).SequenceEqual(p._text ?? new byte[0]);
         }
         public override int GetHashCode()
         {
-            return Encoding.UTF8.GetString(_text).GetHashCode();
+            return Encoding.UTF8.GetString(_text ?? new byte[0]).GetHashCode();
         }
         public static bool operator ==(utf8String lhs, utf8String rhs)
         {
@@ -747,7 +764,7 @@ namespace ALIpcClient_2024
 
         public override string ToString()
         {
-            return Encoding.UTF8.GetString(_text);
+            return Encoding.UTF8.GetString(_text ?? new byte[0]);
         }
     }
 
