@@ -104,7 +104,7 @@ namespace ALIpcClient_2026
                 return false;
             }
 
-            _sendingAllowed = false;
+            _sendingAllowed = true;
             return true;
         }
 
