@@ -33,7 +33,7 @@ namespace ALIpcClient_2026
 
         ~CommandThread()
         {
-            if (!_finished)
+            if (!_finished && _thread != null)
             {
                 Terminate();
             }
