@@ -45,11 +45,17 @@ namespace ALIpcClient_2026.FilterOptions
       return this;
     }
 
+    private static readonly System.Xml.Serialization.XmlSerializer toXmlSerializer = new System.Xml.Serialization.XmlSerializer(
+        typeof(TFilters), new System.Xml.Serialization.XmlRootAttribute()
+        { ElementName = "Filters", IsNullable = false });
+
+    private static readonly System.Xml.Serialization.XmlSerializer fromXmlSerializer = new System.Xml.Serialization.XmlSerializer(
+        typeof(TFilters), new System.Xml.Serialization.XmlRootAttribute()
+        { ElementName = "Filters", IsNullable = true });
+
     public string ToXML()
     {
-      System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(
-          typeof(TFilters), new System.Xml.Serialization.XmlRootAttribute()
-          { ElementName = "Filters", IsNullable = false });
+      System.Xml.Serialization.XmlSerializer serializer = toXmlSerializer;
       using (System.IO.StringWriter writer = new System.IO.StringWriter())
       {
         // Serialize the object
@@ -77,10 +83,7 @@ namespace ALIpcClient_2026.FilterOptions
 
         System.Xml.XmlReader xReader = System.Xml.XmlReader.Create(reader, settings);
 
-        // Create a XmlSerializer instance
-        var serializer = new System.Xml.Serialization.XmlSerializer(
-            typeof(TFilters), new System.Xml.Serialization.XmlRootAttribute()
-            { ElementName = "Filters", IsNullable = true });
+        var serializer = fromXmlSerializer;
 
         // Deserialize the XML back into the object
         var result = (TFilters)serializer.Deserialize(xReader);
@@ -137,7 +140,7 @@ namespace ALIpcClient_2026.FilterOptions
     }
     public TALItemFilterContainer AddFilterGroup(TALItemFilterContainerItem item)
     {
-      itemField = itemField.Append(item).ToArray();
+      itemField = (itemField ?? Enumerable.Empty<TALItemFilterContainerItem>()).Append(item).ToArray();
       countField++;
       return this;
     }
@@ -335,7 +338,7 @@ namespace ALIpcClient_2026.FilterOptions
 
     public TALItemFilter AddFilter(TALItemOneFilter item)
     {
-      itemField = itemField.Append(item).ToArray();
+      itemField = (itemField ?? Enumerable.Empty<TALItemOneFilter>()).Append(item).ToArray();
       countField++;
       return this;
     }
