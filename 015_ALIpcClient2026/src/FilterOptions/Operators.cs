@@ -4,11 +4,11 @@ namespace ALIpcClient_2026.FilterOptions
     {
         Equal,
         NotEqual,
-        Custom,
         Less = 2,
         LessOrEqual,
         Greater,
         GreaterOrEqual,
-        Contains
+        Contains,
+        Custom
     }
 }
