@@ -258,7 +258,7 @@ namespace ALIpcClient_2026.JaldaRaXP.DB.Query
         {
             if (_andNodes.Count == 0) throw new InvalidOperationException("Empty query");
 
-            FilterNode root = _andNodes.Count == 1 ? _andNodes[0] : new AndFilter(_andNodes);
+            FilterNode root = _andNodes.Count == 1 ? _andNodes[0] : new AndFilter(new List<FilterNode>(_andNodes));
             return new QueryExpression(root, viewKinds);
         }
         /// <summary>
