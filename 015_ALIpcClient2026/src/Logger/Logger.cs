@@ -27,6 +27,8 @@ namespace ALIpcClient_2026.Logger
 
     private static bool Log(String content, object details = null)
     {
+      lock (_lock)
+      {
       if (!isInitialized)
       {
         filePath = System.IO.Path.Combine(
@@ -48,6 +50,7 @@ namespace ALIpcClient_2026.Logger
         }
 
         isInitialized = true;
+      }
       }
       try
       {
