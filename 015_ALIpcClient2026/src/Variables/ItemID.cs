@@ -71,6 +71,7 @@ namespace ALIpcClient_2026.Variables
         public bool FromStream(string from)
         {
             _list.Clear();
+            if (from.Length == 0) { return true; }
             string[] buf = from.Split(' ');
             foreach (string item in buf)
             {
