@@ -387,9 +387,13 @@ namespace ALIpcClient_2026.XMLParse
             return tmpReturn;
         }
 
+        private static readonly System.Xml.Serialization.XmlSerializer toXmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(TJaldaRaXP), new System.Xml.Serialization.XmlRootAttribute() { ElementName = "JaldaRaXP", IsNullable = false });
+
+        private static readonly System.Xml.Serialization.XmlSerializer fromXmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(TJaldaRaXP), new System.Xml.Serialization.XmlRootAttribute() { ElementName = "JaldaRaXP", IsNullable = true });
+
         public string ToXML()
         {
-            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(TJaldaRaXP), new System.Xml.Serialization.XmlRootAttribute() { ElementName = "JaldaRaXP", IsNullable = false });
+            var serializer = toXmlSerializer;
 
             using (var writer = new System.IO.StringWriter())
             {
@@ -424,7 +428,7 @@ namespace ALIpcClient_2026.XMLParse
                     CheckCharacters = false  // Ovim ignorišemo nelegalne XML karaktere
                 };
                 var readTmp = System.Xml.XmlReader.Create(tmpReader, settings);
-                var xmlSerializerTmp = new System.Xml.Serialization.XmlSerializer(typeof(TJaldaRaXP), new System.Xml.Serialization.XmlRootAttribute() { ElementName = "JaldaRaXP", IsNullable = true });
+                var xmlSerializerTmp = fromXmlSerializer;
                 var returnTmp = (TJaldaRaXP)xmlSerializerTmp.Deserialize(readTmp);
                 readTmp.Close();
                 return returnTmp;
