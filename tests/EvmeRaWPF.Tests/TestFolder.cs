@@ -15,22 +15,15 @@ namespace EvmeRaWPF.Tests
         protected T Input<T>(BrowserType type, string url, string sessionId = null) where T : browserData, new()
             => new T { type = (byte)type, url = url, sessionID = sessionId, workingFolder = Folder, resultFile = Path.Combine(Folder, "result.xml") };
 
-        /// <summary>
-        /// Reads a result XML. Some services leave the file's stream to the finalizer (the program ends right after
-        /// writing), so it is collected first, as the end of the program would.
-        /// </summary>
+        /// <summary>Reads a result XML.</summary>
         protected static T Read<T>(string path)
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             using (var stream = File.OpenRead(path))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
 
         public virtual void Dispose()
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             Directory.Delete(Folder, true);
         }
     }
