@@ -212,6 +212,42 @@ namespace ALIpcClient2026.Tests
             TFilters back = TFilters.FromXML(xml);
             Assert.Equal("walls of floor 2", back._ALItemFilterContainer.Item.Single()._FilterName);
             Assert.Equal(xml, back.ToXML());
+
+            // read back empty, a list takes its first group and a group its first filter
+            TFilters empty = TFilters.FromXML(new TFilters().ToXML()).AddFilterGroup(new TALItemFilterContainerItem("g"));
+            Assert.Equal(1, empty._ALItemFilterContainer.Count);
+            TFilters emptyGroup = TFilters.FromXML(empty.ToXML());
+            emptyGroup._ALItemFilterContainer.Item[0].AddFilter(TALItemOneFilter.TypeFilter("Wall"));
+            Assert.Equal(1, emptyGroup._ALItemFilterContainer.Item[0]._ALItemFilter.Count);
+        }
+
+        [Fact]
+        public void AsyncResultIsSentOnce()
+        {
+            using (var host = new StandInHost())
+            {
+                var client = new Client2024();
+                ALIpcClient_2024.IndirectClientFunction handler = (command, parameter, result) =>
+                {
+                    result.SetFinished(true, "first");
+                    result.SetFinished(true, "second");
+                };
+                client.RegisterIndirectCommandQueue(Marshal.GetFunctionPointerForDelegate(handler));
+                try
+                {
+                    Assert.True(client.Connect(host.Role));
+                    Assert.True(client.SendCommand(Command2024.START_COMMAND, "select 1:3548", true, out _));
+                    StandInHost.WaitFor(() => host.Ipc.ClientResults.Count == 1);
+                    Thread.Sleep(300);
+                    Assert.Equal("first", host.Ipc.ClientResults.Values.Single());
+                }
+                finally
+                {
+                    client.Disconnect();
+                    client.Dispose();
+                    GC.KeepAlive(handler);
+                }
+            }
         }
 
         [Fact]
@@ -227,6 +263,7 @@ namespace ALIpcClient2026.Tests
 
             Assert.False(ids.FromStream("15:3548 3548"));
             Assert.Throws<ArgumentException>(() => ALIpcClient_2026.Variables.ItemIDArray.FromString("3548"));
+            Assert.Empty(ALIpcClient_2026.Variables.ItemIDArray.FromString(new ALIpcClient_2026.Variables.ItemIDArray().ToStream())._list);
 
             var element = new ElementID();
             element.FromString("3;12");

@@ -40,6 +40,15 @@ namespace ALIpcClient2026.Tests
         }
 
         [Fact]
+        public void ABuiltQueryStaysAsTheBuilderGoesOn()
+        {
+            var builder = QueryBuilder.New().WhereKindIn(ElementKind.Wall).WhereLevel(1);
+            QueryExpression first = builder.Build();
+            builder.WhereBuilding(2);
+            Assert.Equal(2, ((AndFilter)first.Root).Children.Count);
+        }
+
+        [Fact]
         public void ProjectFileRoundTripsThroughTJaldaRaXP()
         {
             var first = TJaldaRaXP.FromXML(File.ReadAllText(HouseXml));
