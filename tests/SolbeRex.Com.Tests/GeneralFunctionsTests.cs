@@ -26,6 +26,9 @@ namespace SolbeRex.Com.Tests
 
             Assert.True(_functions.bSDD_API_GetDictionary(null, true, -1, -1, out response));
             Assert.Contains("/trial/", response);
+
+            Assert.True(_functions.bSDD_API_GetDictionary(null, true, 1, 1, out response));
+            Assert.Contains("\"offset\":1,\"count\":1", response);
         }
 
         [Fact]

@@ -46,6 +46,14 @@ namespace SolbeRex.Tests
         }
 
         [Fact]
+        public void FileWithoutTablesGetsTheDefaultTables()
+        {
+            ColorDialogModel model = Read("<ColorTables/>");
+            Assert.Equal(256, model.ColorTableList.GetPalette(0).Colors.Count);
+            Assert.Empty(model.ColorTableList.GetRGBTable("Custom").Colors);
+        }
+
+        [Fact]
         public void LogicalColorsSplitIntoTableAndIndexOrRgb()
         {
             ColorTables tables = new ColorTables();
