@@ -35,6 +35,11 @@ namespace ALDOTNet2Dll.Tests
             string file = MakeFile("single.txt", "one file");
             Assert.Equal(1, UiThread.Run(() => _uploader.Upload(file, _ftp.Address, FtpServer.User, FtpServer.Password, true)));
             Assert.Equal("one file", File.ReadAllText(Path.Combine(_ftp.Home, "single.txt")));
+
+            // a modeless window reports its result once it closes
+            string modeless = MakeFile("modeless.txt", "modeless");
+            Assert.Equal(1, UiThread.Run(() => _uploader.Upload(modeless, _ftp.Address, FtpServer.User, FtpServer.Password, false)));
+            Assert.Equal("modeless", File.ReadAllText(Path.Combine(_ftp.Home, "modeless.txt")));
         }
 
         [Fact]
