@@ -128,6 +128,15 @@ namespace RenbeRenLoginPlugin.Tests
             Assert.Contains("\"name\":\"ann\"", await login.Content.ReadAsStringAsync());
             Assert.Equal("*", string.Join(",", login.Headers.GetValues("Access-Control-Allow-Origin")));
 
+            var chunked = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/dalvera-eu/auth/login")
+            {
+                Content = new StreamContent(new MemoryStream(Encoding.UTF8.GetBytes("{\"name\":\"ann\"}")))
+            };
+            chunked.Headers.TransferEncodingChunked = true;
+            var chunkedLogin = await _server.Client.SendAsync(chunked);
+            Assert.Equal(HttpStatusCode.OK, chunkedLogin.StatusCode);
+            Assert.Contains("\"name\":\"ann\"", await chunkedLogin.Content.ReadAsStringAsync());
+
             var refused = await Send(HttpMethod.Post, "/dalvera-eu/auth/refresh", "{\"refreshToken\":\"unknown\"}");
             Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
 

@@ -142,6 +142,9 @@ namespace RenbeRenLoginPlugin.Tests
 
             await manager.SwitchCompanyAsync(0);
             Assert.Null(manager.GetCurrentCompanyId());
+            var cleared = NewSessionManager();
+            await cleared.InitializeAsync();
+            Assert.Null(cleared.GetCurrentCompanyId());
         }
 
         [Fact]
