@@ -52,15 +52,15 @@ namespace ALIpcClient_2026
     internal class ClientCommandResult : IClientCommandResult
     {
         private ALIpcClient _client;
-        private bool _sendingAllowed;
+        private bool _resultSent;
         private volatile string _result;
         private volatile string _commandID;
 
-        public ClientCommandResult(ALIpcClient client, string commandId, bool sendingAllowed)
+        public ClientCommandResult(ALIpcClient client, string commandId, bool resultSent)
         {
             _commandID = commandId;
             _client = client;
-            _sendingAllowed = sendingAllowed;
+            _resultSent = resultSent;
             _result = ("");
         }
 
@@ -99,12 +99,12 @@ namespace ALIpcClient_2026
 
         private bool PrepareToSend()
         {
-            if (_sendingAllowed)
+            if (_resultSent)
             {
                 return false;
             }
 
-            _sendingAllowed = true;
+            _resultSent = true;
             return true;
         }
 

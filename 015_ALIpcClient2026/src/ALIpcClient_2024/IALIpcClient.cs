@@ -50,7 +50,7 @@ namespace ALIpcClient_2024
     {
         private readonly ALIpcClient _client2024;
 
-        public ClientCommandResult(ALIpcClient client, string commandId, bool sendingAllowed) : base(null, commandId, sendingAllowed)
+        public ClientCommandResult(ALIpcClient client, string commandId, bool resultSent) : base(null, commandId, resultSent)
         {
             _client2024 = client;
         }
