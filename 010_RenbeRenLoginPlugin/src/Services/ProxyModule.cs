@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -318,7 +319,7 @@ namespace RenbeRen.LoginPlugin.Services
             context.Response.StatusCode = (int)proxyResponse.StatusCode;
 
             // 复制响应头
-            foreach (var header in proxyResponse.Headers)
+            foreach (var header in proxyResponse.Content == null ? proxyResponse.Headers : proxyResponse.Headers.Concat(proxyResponse.Content.Headers))
             {
                 if (!ShouldSkipResponseHeader(header.Key))
                 {
@@ -340,23 +341,6 @@ namespace RenbeRen.LoginPlugin.Services
             // 复制响应体
             if (proxyResponse.Content != null)
             {
-                foreach (var header in proxyResponse.Content.Headers)
-                {
-                    if (!ShouldSkipResponseHeader(header.Key) &&
-                        !string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase) &&
-                        !string.Equals(header.Key, "Content-Length", StringComparison.OrdinalIgnoreCase))
-                    {
-                        try
-                        {
-                            context.Response.Headers.Add(header.Key, string.Join(", ", header.Value));
-                        }
-                        catch
-                        {
-                            // 忽略无法添加的头
-                        }
-                    }
-                }
-
                 // 设置Content-Type（须在写入响应体之前）
                 if (proxyResponse.Content.Headers.ContentType != null)
                 {
@@ -387,7 +371,7 @@ namespace RenbeRen.LoginPlugin.Services
         {
             var skipHeaders = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             {
-                "Transfer-Encoding", "Connection"
+                "Transfer-Encoding", "Connection", "Content-Type", "Content-Length"
             };
             return skipHeaders.Contains(header);
         }
