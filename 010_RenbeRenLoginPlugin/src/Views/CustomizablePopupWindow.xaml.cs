@@ -462,13 +462,13 @@ namespace RenbeRen.LoginPlugin.Views
             if (_webBrowser != null)
             {
                 _webBrowser.Load(url);
-                LoggingHelper.LogInfo($"[CustomizablePopupWindow] Reloading with new URL: {url}");
+                LoggingHelper.LogInfo($"[CustomizablePopupWindow] Reloading with new URL: {url.Split('?')[0]}");
             }
             else
             {
                 // WebBrowser 还没创建（CEF 还在初始化），URL 已经保存到 config 中
                 // InitializeWebBrowser() 会使用 config.Url 来加载
-                LoggingHelper.LogInfo($"[CustomizablePopupWindow] WebBrowser not ready, updated config URL to: {url}");
+                LoggingHelper.LogInfo($"[CustomizablePopupWindow] WebBrowser not ready, updated config URL to: {url.Split('?')[0]}");
             }
         }
 
@@ -550,7 +550,7 @@ namespace RenbeRen.LoginPlugin.Views
                         redirectQuery["_cef"] = "1";
                         string redirectUrl = new UriBuilder(redirectUri) { Query = redirectQuery.ToString() }.ToString();
 
-                        LoggingHelper.LogInfo($"[CustomizablePopupWindow] ReloadWithNewToken: login page detected, navigating to redirect target: {redirectUrl}");
+                        LoggingHelper.LogInfo($"[CustomizablePopupWindow] ReloadWithNewToken: login page detected, navigating to redirect target: {redirectUrl.Split('?')[0]}");
                         ReloadWithUrl(redirectUrl);
                         return;
                     }
@@ -1309,7 +1309,7 @@ namespace RenbeRen.LoginPlugin.Views
         // 加载错误
         private void OnLoadError(object? sender, LoadErrorEventArgs e)
         {
-            LoggingHelper.LogInfo($"[CustomizablePopupWindow] Page load error - URL: {e.FailedUrl}, error code: {e.ErrorCode}");
+            LoggingHelper.LogInfo($"[CustomizablePopupWindow] Page load error - URL: {e.FailedUrl?.Split('?')[0]}, error code: {e.ErrorCode}");
 
             // -3 (Aborted): 请求被取消/中止
             // 这通常发生在OAuth重定向或页面导航被新请求打断时
@@ -1317,7 +1317,7 @@ namespace RenbeRen.LoginPlugin.Views
             if (e.ErrorCode == CefErrorCode.Aborted)
             {
                 TryRecoverThirdPartyCallbackUrl(e.FailedUrl, allowReload: false);
-                LoggingHelper.LogInfo($"[CustomizablePopupWindow] Ignoring cancelled request: {e.FailedUrl}");
+                LoggingHelper.LogInfo($"[CustomizablePopupWindow] Ignoring cancelled request: {e.FailedUrl?.Split('?')[0]}");
                 // 不显示错误，让页面有机会完成重定向
             }
             else
