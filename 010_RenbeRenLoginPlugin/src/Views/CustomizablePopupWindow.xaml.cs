@@ -1540,7 +1540,7 @@ namespace RenbeRen.LoginPlugin.Views
                             // 设置登录完成状态为true（虽然未登录成功，但逻辑上应"完成"操作）
                             SetLoginCompleted(true);
                             OnLoginCancel?.Invoke();
-                            Close();
+                            Dispatcher.Invoke(() => Close());
                             return true;
                         }
                     }
