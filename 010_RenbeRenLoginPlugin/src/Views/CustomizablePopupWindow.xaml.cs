@@ -324,8 +324,8 @@ namespace RenbeRen.LoginPlugin.Views
                     SyncWithJaldaraState(currentState);
                 }
 
-                // 第三方登录弹窗激活期间不抢占Z序
-                if (this.IsVisible && !_hasActiveThirdPartyPopup)
+                // 第三方登录弹窗激活期间不抢占Z序；只在Jaldara为前台窗口时置于其上，不覆盖其他应用
+                if (this.IsVisible && !_hasActiveThirdPartyPopup && Win32Utils.GetForegroundWindow() == _jaldaraWindowHandle)
                 {
                     SetWindowZOrderAboveJaldara();
                 }
