@@ -583,6 +583,9 @@ namespace ACCModule
 
 
 
+            if (projectID.StartsWith("b."))
+                projectID = projectID.Remove(0, 2);
+
             try
             {
                 
@@ -613,6 +616,8 @@ namespace ACCModule
 
             var adminClient = new AdminClient(sdk);
 
+            if (projectID.StartsWith("b."))
+                projectID = projectID.Remove(0, 2);
 
             var projectUsers = await adminClient.GetProjectUsersAsync(
                 projectID,
@@ -643,9 +648,6 @@ namespace ACCModule
 
 
             var user = projectUsers.Results.First();
-
-            if (projectID.StartsWith("b."))
-                projectID = projectID.Remove(0, 2);
 
             string url =$"{ApiBase}/bim360/docs/v1/projects/{projectID}/folders/{folderID}/permissions:batch-{(bUpdateExisting ? "update" : "create")}";
 
