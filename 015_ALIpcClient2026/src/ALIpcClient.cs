@@ -397,9 +397,7 @@ namespace ALIpcClient_2026
         {
             IServerCommandResult result = new ServerCommandResult(this, CommandDictionary.GetCommandKeyword(command), waitForFinish);
 
-            SendCommand(command, commandParams, waitForFinish, out result);
-
-            return "Siker!!!";
+            return SendCommand(command, commandParams, waitForFinish, out result) ? "Siker!!!" : "";
         }
 
         public bool SendCommandWithoutLog(Command newCommand, string commandID, bool waitForFinish, out IServerCommandResult result, long Sequence = -1)

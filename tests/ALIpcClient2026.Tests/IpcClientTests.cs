@@ -180,23 +180,32 @@ namespace ALIpcClient2026.Tests
         public void NoHostOnTheChannelOrHostGone_CommandsFail()
         {
             var client = new ALIpcClient_2026.ALIpcClient();
+            var client2024 = new Client2024();
             try
             {
                 Assert.False(client.Connect("no-host-" + Guid.NewGuid().ToString("N"), 300));
                 Assert.False(client.SendGetStylesCommand("wall", true, out var result));
                 Assert.Null(result);
+                Assert.Equal("", client.SendDirectCommand(ALIpcClient_2026.ALServerCommandType.cGetStyles, "wall", true));
 
                 using (var host = new StandInHost())
                 {
                     Assert.True(client.Connect(host.Role, 5000));
                     Assert.True(client.SendGetStylesCommand("slab", true, out result));
+                    Assert.Equal("Siker!!!", client.SendDirectCommand(ALIpcClient_2026.ALServerCommandType.cGetStyles, "slab", true));
                 }
                 Assert.False(client.SendGetStylesCommand("slab", true, out result));
+
+                using (var host = new StandInHost())
+                    Assert.True(client2024.Connect(host.Role));
+                Assert.Equal("", client2024.SendDirectCommand(Command2024.GET_ALL_PROPERTIES_FROM_XML, "1:3548", true));
             }
             finally
             {
                 client.Disconnect();
                 client.Dispose();
+                client2024.Disconnect();
+                client2024.Dispose();
             }
         }
 

@@ -341,8 +341,7 @@ namespace ALIpcClient_2024
         public string SendDirectCommand(ALServerCommandType command, string commandParams, bool waitForFinish)
         {
             IServerCommandResult result = new ServerCommandResult(this, CommandDictionary.GetCommandKeyword(command), waitForFinish);
-            SendCommand(command, commandParams, waitForFinish, out result);
-            return "Siker!!!";
+            return SendCommand(command, commandParams, waitForFinish, out result) ? "Siker!!!" : "";
         }
 
         public bool SendCommand(ALServerCommandType command, string commandParams, bool waitForFinish, out IServerCommandResult result)
