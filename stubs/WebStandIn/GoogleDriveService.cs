@@ -1,8 +1,9 @@
 // Stand-in for the Google Drive v3 server that 005's GoogleDriveManager calls: about (the account is the bearer
-// token of the stand-in credential), files list (q "trashed = false"), resumable create and update with upload
-// (an update adds a revision), get with alt=media, revisions list and media, and delete. Files are kept on disk in
-// the folder of the setting GOOGLE_DRIVE_STANDIN_DIR (default <temp>/WebStandIn/GoogleDrive), one folder per file
-// holding meta.json and one .rev file per revision. Responses keep to the requested "fields".
+// token of the stand-in credential), files list (q "trashed = false"; by name, pageSize files a page, default 100,
+// and nextPageToken when asked for), resumable create and update with upload (an update adds a revision), get with
+// alt=media, revisions list and media, and delete. Files are kept on disk in the folder of the setting
+// GOOGLE_DRIVE_STANDIN_DIR (default <temp>/WebStandIn/GoogleDrive), one folder per file holding meta.json and one
+// .rev file per revision. Responses keep to the requested "fields".
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -130,9 +131,13 @@ namespace WebStandIn
                 Error(context, 400, "Invalid Value: q");
                 return;
             }
-            string inner = Inner(context.Request.QueryString["fields"], "files");
-            var ids = Directory.Exists(_root) ? Directory.GetDirectories(_root).Select(Path.GetFileName).Where(Exists) : Enumerable.Empty<string>();
-            Reply(context, 200, "{\"kind\":\"drive#fileList\",\"files\":[" + string.Join(",", ids.Select(id => FileJson(id, inner))) + "]}");
+            string fields = context.Request.QueryString["fields"], inner = Inner(fields, "files");
+            int.TryParse(context.Request.QueryString["pageToken"], out int start);
+            int size = int.TryParse(context.Request.QueryString["pageSize"], out int n) ? Math.Min(n, 1000) : 100;
+            var ids = (Directory.Exists(_root) ? Directory.GetDirectories(_root).Select(Path.GetFileName).Where(Exists) : Enumerable.Empty<string>())
+                .OrderBy(id => ReadMeta(id).Name, StringComparer.Ordinal).ThenBy(id => id, StringComparer.Ordinal).ToList();
+            string next = start + size < ids.Count && (fields == null || fields.Contains("nextPageToken")) ? ",\"nextPageToken\":\"" + (start + size) + "\"" : "";
+            Reply(context, 200, "{\"kind\":\"drive#fileList\"" + next + ",\"files\":[" + string.Join(",", ids.Skip(start).Take(size).Select(id => FileJson(id, inner))) + "]}");
         }
 
         private void GetFile(HttpListenerContext context, string id)

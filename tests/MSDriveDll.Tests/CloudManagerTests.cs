@@ -140,5 +140,23 @@ namespace MSDriveDll.Tests
             Assert.Equal(new long[] { 5, 30, 40 }, files.Select(f => f.SizeInBytes).OrderBy(s => s));
             Assert.Equal(1, files.Sum(f => f.RevisionList.Count));
         }
+
+        [Fact]
+        public async Task GoogleListAndUploadGoPastTheFirstPage()
+        {
+            // Drive pages hold 100 files, by name: the 100 "A.pro" files fill the first page.
+            var google = (GoogleDriveManager)Manager(1);
+            await google.SignIn();
+            for (int i = 0; i < 100; i++)
+                using (var stream = new MemoryStream(Bytes(1, i)))
+                    await google.Service.Files.Create(new Google.Apis.Drive.v3.Data.File { Name = "A.pro" }, stream, "application/octet-stream").UploadAsync();
+
+            Assert.True(await Upload(1, Bytes(20, 5), "P-1", "House.pro"));
+            Assert.True(await Upload(1, Bytes(30, 6), "P-1", "House.pro"));
+
+            var files = await Manager(1).GetUploadedProjects();
+            Assert.Equal(101, files.Count);
+            Assert.Single(Assert.Single(files, f => f.FileNameWithExtension == "House.pro").RevisionList);
+        }
     }
 }

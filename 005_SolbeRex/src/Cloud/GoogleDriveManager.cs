@@ -131,9 +131,17 @@ namespace SolbeRex.Cloud
                 // House.pro.
                 var projectToUpload = Path.GetFileName(originalFilePath);
                 var fileListRequest = Service.Files.List();
-                fileListRequest.Fields = "files(name, id, version, appProperties, size)";
+                fileListRequest.Fields = "nextPageToken, files(name, id, version, appProperties, size)";
                 fileListRequest.Q = $"trashed = false";
                 var fileList = fileListRequest.Execute();
+                // Drive answers in pages; the later pages are joined onto the first.
+                while (fileList.NextPageToken != null)
+                {
+                    fileListRequest.PageToken = fileList.NextPageToken;
+                    var nextPage = fileListRequest.Execute();
+                    nextPage.Files = fileList.Files.Concat(nextPage.Files).ToList();
+                    fileList = nextPage;
+                }
                 // A match needs both the same name and the same ProjectID app property, so two
                 // projects that share a file name stay separate files.
                 var fileWithName = fileList.Files.FirstOrDefault(f => f.Name == projectToUpload && f.AppProperties != null && f.AppProperties.TryGetValue("ProjectID", out var id) && id == projectID);
@@ -349,7 +357,8 @@ namespace SolbeRex.Cloud
 
         /// <summary>
         /// Builds one CloudFile per `.pro` file, each with its earlier revisions attached. Each
-        /// project needs its own revisions request, so there are N+1 calls for N projects. When
+        /// project needs its own revisions request, so there are N calls for N projects besides
+        /// one call per page of the file list. When
         /// sign-in fails the result is an empty list.
         /// </summary>
         public async Task<List<CloudFile>> GetUploadedProjects()
@@ -360,9 +369,17 @@ namespace SolbeRex.Cloud
             if (signInResult.Length > 0)
             {
                 var fileListRequest = Service.Files.List();
-                fileListRequest.Fields = "files(name, id, modifiedTime, size, headRevisionId)";
+                fileListRequest.Fields = "nextPageToken, files(name, id, modifiedTime, size, headRevisionId)";
                 fileListRequest.Q = $"trashed = false";
                 var fileList = await fileListRequest.ExecuteAsync();
+                // Drive answers in pages; the later pages are joined onto the first.
+                while (fileList.NextPageToken != null)
+                {
+                    fileListRequest.PageToken = fileList.NextPageToken;
+                    var nextPage = await fileListRequest.ExecuteAsync();
+                    nextPage.Files = fileList.Files.Concat(nextPage.Files).ToList();
+                    fileList = nextPage;
+                }
 
                 foreach (var file in fileList.Files)
                 {
