@@ -171,13 +171,15 @@ namespace ZalteRo
                     // Make request, write response to file
                     HttpResponseMessage response = client.PostAsync(ApiBaseUrl + "/api/v1/vectorize", request, _tokenSource.Token).Result;
                     // On success the response body is streamed into the result path, replacing any
-                    // existing file; Wait ensures the stream is closed before Success is set.
+                    // existing file; Wait ensures the stream is closed before Success is set, and a
+                    // failed copy ends the job with its error.
                     if (response.IsSuccessStatusCode)
                     {
                         FileStream outStream = new FileStream(_resultPath, FileMode.Create, FileAccess.Write, FileShare.None);
                         response.Content.CopyToAsync(outStream).ContinueWith(
                              delegate (Task copyTask) {
                                  outStream.Close();
+                                 copyTask.GetAwaiter().GetResult();
                              }
                          ).Wait();
                         Success = true;
