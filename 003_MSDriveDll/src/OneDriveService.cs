@@ -121,10 +121,10 @@ namespace MSDriveDll
             return true;
         }
 
-        public async void SignOut()
+        public async Task SignOut()
         {
-            if (await _authenticationProvider.RestoreMostRecentFromCacheAsync())
-                await _authenticationProvider.SignOutAsync();
+            if (await _authenticationProvider.RestoreMostRecentFromCacheAsync().ConfigureAwait(false))
+                await _authenticationProvider.SignOutAsync().ConfigureAwait(false);
         }
 
         public async Task<bool> IsUserSignedIn()

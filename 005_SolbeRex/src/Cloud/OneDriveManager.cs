@@ -109,7 +109,7 @@ namespace SolbeRex.Cloud
 
         public void SignOut()
         {
-            _oneDriveService.SignOut();
+            _oneDriveService.SignOut().Wait();
         }
 
         /// <summary>
